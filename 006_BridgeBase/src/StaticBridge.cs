@@ -1,0 +1,26 @@
+using System.Text.RegularExpressions;
+using BridgeBase.Interfaces;
+
+namespace BridgeBase
+{
+	public class StaticBridge : IStaticBridge
+	{
+		public static string LoginContext { get; set; }
+
+		private const string _DocTypeElementRegularExpressionValue = @"<!DOCTYPE([^\>]+)>";
+		private static Regex _regexDoctype;
+
+		protected static Regex FindDoctype()
+		{
+			return _regexDoctype;
+		}
+
+	    public StaticBridge()
+	    {
+	        if (_regexDoctype == null)
+	        {
+	            _regexDoctype = new Regex(_DocTypeElementRegularExpressionValue);
+	        }
+	    }
+	}
+}

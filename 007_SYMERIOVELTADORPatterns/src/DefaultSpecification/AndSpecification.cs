@@ -1,0 +1,19 @@
+namespace SYMERIO.VELTADOR.Patterns.DefaultSpecification
+{
+    public class AndSpecification<T>:AbstractSpecification<T>
+    {
+        private ISpecification<T> mOperandOne;
+        private ISpecification<T> mOperandTwo;
+
+        public AndSpecification(ISpecification<T> operandOne, ISpecification<T> operandTwo)
+        {
+            mOperandOne = operandOne;
+            mOperandTwo = operandTwo;
+        }
+
+        public override bool IsSatisfiedBy(T candidate)
+        {
+            return mOperandOne.IsSatisfiedBy(candidate) && mOperandTwo.IsSatisfiedBy(candidate);
+        }
+    }
+}

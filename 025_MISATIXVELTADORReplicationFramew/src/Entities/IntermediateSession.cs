@@ -1,0 +1,7 @@
+namespace MISATIX.VELTADOR.ReplicationFramework.Entities
+{
+	public class IntermediateSession : ExtensibleDataObject
+	{
+		public long NewTick;
+	}
+}

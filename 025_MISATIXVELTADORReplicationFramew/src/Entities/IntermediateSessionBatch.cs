@@ -1,0 +1,8 @@
+namespace MISATIX.VELTADOR.ReplicationFramework.Entities
+{
+	public class IntermediateSessionBatch : ExtensibleDataObject
+	{
+		public int Id {get; set;}
+		public KeyListDictionary Keys;
+	}
+}

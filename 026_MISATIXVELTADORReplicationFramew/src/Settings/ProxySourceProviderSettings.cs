@@ -1,0 +1,7 @@
+namespace MISATIX.VELTADOR.ReplicationFramework.Services.Settings
+{
+    public class ProxySourceProviderSettings
+    {
+        public string Endpoint;
+    }
+}

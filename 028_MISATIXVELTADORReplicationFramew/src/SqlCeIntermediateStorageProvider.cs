@@ -1,0 +1,134 @@
+using System;
+using System.Data.SqlServerCe;
+using MISATIX.VELTADOR.ReplicationFramework.Entities;
+using MISATIX.VELTADOR.ReplicationFramework.Interfaces;
+using System.Data;
+using MISATIX.VELTADOR.ReplicationFramework.Data;
+
+namespace MISATIX.VELTADOR.ReplicationFramework.Providers
+{
+    /// <summary>
+    /// Intermediate storage provider for SQL CE intermediate storage
+    /// </summary>
+    public class SqlCeIntermediateStorageProvider : IIntermediateStorageProvider
+    {
+        const string mSessionTableName = "ScopeSessions";
+
+        SqlCeConnection mConnection;
+
+        /// <summary>
+        /// Register the specified SQL CE Connection
+        /// </summary>
+        /// <param name="connection">Connection to use</param>
+        public void Register(SqlCeConnection connection)
+        {
+            mConnection = connection;
+        }
+
+        #region IIntermediateStorageProvider Members
+
+        /// <summary>
+        /// Get the current intermediate session
+        /// </summary>
+        /// <param name="ScopeId">Scope id</param>
+        /// <param name="FilterDefinitionId">Filter definition id</param>
+        /// <returns>Loaded intermediate session</returns>
+        public IntermediateSession GetIntermediateSession(int ScopeId, int FilterDefinitionId)
+        {
+            var dbValue = SqlHelper.GetDataScalar(new SqlCeCommand(String.Format(@"
+                SELECT SessionXml FROM [{0}] WHERE [ScopeId] = {1} AND [FilterId] = {2}",
+                mSessionTableName,
+                ScopeId,
+                FilterDefinitionId
+                )
+            , this.Connection));
+
+            if (dbValue != null)
+            {
+                return ContractSerialize.XmlToContractObject<IntermediateSession>(dbValue.ToString());
+            }
+            else
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Saves the specified intermediate session
+        /// </summary>
+        /// <param name="ScopeId">Scope id</param>
+        /// <param name="FilterDefinitionId">Filter definition id</param>
+        /// <param name="Session">Session to save</param>
+        public void SaveIntermediateSession(int ScopeId, int FilterDefinitionId, IntermediateSession Session)
+        {
+
+            var xmlValue = ContractSerialize.ContractObjectToXml<IntermediateSession>(Session);
+
+            if (SqlHelper.GetDataScalar(new SqlCeCommand(String.Format(@"SELECT [ScopeId] FROM [{0}] WHERE ScopeId={1} AND [FilterId] = {2}",
+                mSessionTableName,
+                ScopeId,
+                FilterDefinitionId
+                ),
+            this.Connection)) == null)
+            {
+                SqlCeCommand cmd = new SqlCeCommand(
+                String.Format(@"INSERT INTO [{0}] VALUES ({1}, {2}, @xml)",
+                mSessionTableName,
+                ScopeId,
+                FilterDefinitionId
+                ),
+                this.Connection);
+                cmd.Parameters.Add(new SqlCeParameter("@xml", xmlValue));
+
+                cmd.ExecuteNonQuery();
+            }
+            else
+            {
+                SqlCeCommand cmd = new SqlCeCommand(
+                String.Format(@"UPDATE [{0}] SET SessionXml=@xml WHERE [ScopeId] = {1} AND [FilterId] = {2}",
+                mSessionTableName,
+                ScopeId,
+                FilterDefinitionId
+                ),
+                this.Connection);
+                cmd.Parameters.Add(new SqlCeParameter("@xml", xmlValue));
+                cmd.ExecuteNonQuery();
+            }
+        }
+        #endregion
+
+        #region IIntermediateStorageProvider Members
+
+        /// <summary>
+        /// Removes the specified intermediate session
+        /// </summary>
+        /// <param name="ScopeId">Scope id</param>
+        /// <param name="FilterDefinitionId">Filter definition id</param>
+        public void RemoveSession(int ScopeId, int FilterDefinitionId)
+        {
+            new SqlCeCommand(String.Format(@"
+                DELETE FROM [{0}] WHERE [ScopeId] = {1} AND [FilterId] = {2}",
+                mSessionTableName,
+                ScopeId,
+                FilterDefinitionId
+                )
+            , this.Connection).ExecuteNonQuery();
+        }
+        #endregion
+
+        SqlCeConnection Connection
+        {
+            get
+            {
+                // Small block to make sure the connection is still open.
+                if (mConnection.State != ConnectionState.Open)
+                {
+                    mConnection.Open();
+                }
+
+                return mConnection;
+            }
+        }
+
+    }
+}

@@ -1,0 +1,292 @@
+using System;
+using System.Configuration;
+using System.Security.Cryptography.X509Certificates;
+
+
+namespace MISATIX.VELTADOR.Management.Security.Certificates {
+    public class CertManager  {
+        /// <summary>
+        /// default constructor.
+        /// </summary>
+        public CertManager() {
+            _CertsCol = new X509Certificate2Collection();
+        }
+
+
+        /// <summary>
+        /// RemoveParameters
+        /// </summary>
+        public enum RemoveParameters : uint {
+            All = 0x00,
+            Expired = 0x01,
+        }
+
+
+        /// <summary>
+        /// default readonly get.
+        /// </summary>
+        public X509Certificate2Collection CertCollection {
+            get { return (_CertsCol); }
+        }
+
+        // the template oid from the configuration
+        private readonly string _templateName = ConfigurationManager.AppSettings["CertificateTemplate"].ToString();
+        // the certificatecollection
+        private readonly X509Certificate2Collection _CertsCol;
+
+        // cache if store was set already
+        private StoreLocation _lastSearchLocation;
+
+        /// <summary>
+        /// loadCertificates
+        /// </summary>
+        [System.Security.Permissions.StorePermission(System.Security.Permissions.SecurityAction.Demand,
+            OpenStore = true, EnumerateCertificates = true)]
+        public void LoadCertificates(StoreLocation location) {
+            if (_CertsCol.Count > 0 && _lastSearchLocation == location)
+                return;
+
+            if (_CertsCol.Count > 0)
+                _CertsCol.Clear();
+
+            // load the machine store
+            X509Store store = new X509Store(location);
+            store.Open(OpenFlags.ReadOnly);
+
+            // apply oid filtering
+            X509Certificate2Collection oidFilteredCol =
+                store.Certificates.Find(X509FindType.FindByTemplateName, _templateName, false);
+
+            _CertsCol.AddRange(oidFilteredCol);
+            store.Close();
+            store.Dispose();
+            _lastSearchLocation = location;
+        }
+
+        /// <summary>
+        /// RemoveCertificates
+        /// </summary>
+        [System.Security.Permissions.StorePermission(System.Security.Permissions.SecurityAction.Demand,
+            OpenStore = true, EnumerateCertificates = true, RemoveFromStore = true)]
+        public void RemoveCertificates(StoreLocation location, RemoveParameters options = RemoveParameters.Expired) {
+            X509Certificate2Collection collection = new X509Certificate2Collection();
+            X509Store store = new X509Store(location);
+            store.Open(OpenFlags.ReadWrite);
+
+            if (options == RemoveParameters.All) {
+                // add all to remove
+                collection.AddRange(CertCollection);
+            }
+            else {
+                if ((options & RemoveParameters.Expired) == RemoveParameters.Expired) {
+                    X509Certificate2Enumerator expiredEnumerator = CertCollection.GetEnumerator();
+                    while (expiredEnumerator.MoveNext()) {
+                        X509Certificate2 cert = expiredEnumerator.Current;
+                        if (Convert.ToDateTime(cert.GetExpirationDateString()).CompareTo(DateTime.Now) < 0)
+                            collection.Add(cert);
+                    }
+
+                }
+            }
+
+            if (collection.Count > 0) {
+                store.RemoveRange(collection);
+                CertCollection.RemoveRange(collection);
+            }
+            store.Close();
+            store.Dispose();
+        }
+
+        /// <summary>
+        /// add a certificate to the specified store location
+        /// </summary>
+        [System.Security.Permissions.StorePermission(System.Security.Permissions.SecurityAction.Demand,
+                AddToStore = true, OpenStore = true)]
+        public void AddCertificate(X509Certificate2 certificate, StoreLocation location) {
+
+            X509Store myStore = new X509Store(StoreName.My, location);
+            myStore.Open(OpenFlags.ReadWrite);
+
+            // Building chain to place root cert into the CA Store
+            // Only applies to Admin Users
+            // Building chain to place root cert into the CA Store
+            X509Chain certChain = new X509Chain();
+            certChain.Build(certificate);
+
+            if (AdminRightsController.IsUserAdministrator()) {
+                AddCertificateAuthorities(certificate, certChain, location);
+            }
+            myStore.Add(certificate);
+            myStore.Close();
+            myStore.Dispose();
+            certChain.Dispose();
+
+        }
+
+        /// <summary>
+        /// Add a certificate to an external .pfx file/keystore
+        /// </summary>
+        [System.Security.Permissions.StorePermission(System.Security.Permissions.SecurityAction.Demand,
+                AddToStore = true, OpenStore = true)]
+        public void AddCertificate(X509Certificate2 certificate, string certPath, string certPass) {
+            X509Certificate2Collection authorities = new X509Certificate2Collection();
+
+            // Building chain to place root cert into the CA Store
+            X509Chain certChain = new X509Chain();
+            certChain.Build(certificate);
+
+            // Getting list of intermediate / root certificates if you are an admin
+            X509Certificate2Collection caCertList = new X509Certificate2Collection();
+            if (AdminRightsController.IsUserAdministrator()) {
+                caCertList = GetCertificateAuthoritiesCollection(certificate, certChain, certPath, certPass);
+            }
+
+
+            // Appending all the certificates together
+            authorities.AddRange(caCertList);
+            authorities.Add(certificate);
+
+            //Exporting all Certificates to a byte[] array
+            byte[] exportedBytes = authorities.Export(X509ContentType.Pfx, certPass);
+
+            //Writing byte[] array to file
+            WriteToKeystore(certPath, exportedBytes);
+
+            certChain.Dispose();
+        }
+
+        /// <summary>
+        /// Getting list of intermediate / root certificates for a 
+        /// certificate in a .pfx file
+        /// </summary>
+        private X509Certificate2Collection GetCertificateAuthoritiesCollection(X509Certificate2 certificate,
+                X509Chain certChain, string certPath, string certPass) {
+            X509Certificate2Collection authorities = new X509Certificate2Collection();
+            X509Certificate2 rootCert = null;
+
+            //Start looping through all the elements in the certificate chain
+            foreach (X509ChainElement chainElement in certChain.ChainElements) {
+
+                X509Certificate2 caCert = chainElement.Certificate;
+
+                // Only want to add the certificate if it is not the certificate being added
+                if (caCert.Thumbprint != certificate.Thumbprint) {
+
+                    X509Chain caChain = new X509Chain();
+                    caChain.Build(caCert);
+
+                    // if chain has more elements than the certificate, than it has a parent (aka intermediate)
+                    if (caChain.ChainElements.Count > 1) {
+                        authorities.Add(caCert);
+                    }
+                    else {
+                        rootCert = caCert;
+                    }
+                    caChain.Dispose();
+                }
+            }
+
+            X509Certificate2Collection caCertList = new X509Certificate2Collection();
+            //Getting list of existing Intermediate certs
+            X509Certificate2Enumerator enumerator = authorities.GetEnumerator();
+            while (enumerator.MoveNext()) {
+                X509Certificate2 addedCert = enumerator.Current;
+                caCertList.Add(addedCert);
+            }
+
+            //If there is a root cert, then add it
+            if (rootCert != null) {
+                caCertList.Add(rootCert);
+            }
+
+            return caCertList;
+        }
+
+        /// <summary>
+        /// Writes certificate to keystore
+        /// </summary>
+        private bool WriteToKeystore(string certPath, byte[] certData) {
+            try {
+                string certPathBak = certPath + ".bak";
+
+                if (System.IO.File.Exists(certPathBak)) {
+                    System.IO.File.Delete(certPathBak);
+                    System.IO.File.Copy(certPath, certPathBak);
+                }
+
+                string directory = System.IO.Path.GetDirectoryName(certPathBak);
+                if (!System.IO.Directory.Exists(directory))
+                    System.IO.Directory.CreateDirectory(directory);
+
+                System.IO.File.WriteAllBytes(certPathBak, certData);
+                if (System.IO.File.Exists(certPath))
+                    System.IO.File.Delete(certPath);
+
+                System.IO.File.Move(certPathBak, certPath);
+
+            }
+            catch (System.IO.IOException caughtException) {
+                // discard
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Adds intermediate and root certificates for a cert being added
+        /// Note: if cert is not being added to CA store, nothing will happen
+        /// if cert already exists in store, nothing will happen
+        /// </summary>
+        [System.Security.Permissions.StorePermission(System.Security.Permissions.SecurityAction.Demand,
+                AddToStore = true, OpenStore = true)]
+        private void AddCertificateAuthorities(X509Certificate2 certificate, X509Chain certChain,
+                StoreLocation location = StoreLocation.LocalMachine) {
+            X509Certificate2Collection authorities = new X509Certificate2Collection();
+            X509Certificate2 rootCert = null;
+            X509Store store = null;
+
+            //Start looping through all the elements in the certificate chain
+            foreach (X509ChainElement chainElement in certChain.ChainElements) {
+
+                X509Certificate2 caCert = chainElement.Certificate;
+
+                // Only want to add the certificate if it is not the certificate being added
+                if (caCert.Thumbprint != certificate.Thumbprint) {
+
+                    X509Chain caChain = new X509Chain();
+                    caChain.Build(caCert);
+
+                    // if chain has more elements than the certificate, than it has a parent (aka intermediate)
+                    if (caChain.ChainElements.Count > 1) {
+                        authorities.Add(caCert);
+                    }
+                    else {
+                        rootCert = caCert;
+                    }
+                    caChain.Dispose();
+                }
+            }
+
+            store = new X509Store(StoreName.CertificateAuthority, location);
+            store.Open(OpenFlags.MaxAllowed);
+
+            //Adding Intermediate certs
+            X509Certificate2Enumerator enumerator = authorities.GetEnumerator();
+            while (enumerator.MoveNext()) {
+                X509Certificate2 addedCert = enumerator.Current;
+                store.Add(addedCert);
+            }
+
+            store.Close();
+
+            //Adding root cert, if it exists
+            if (rootCert != null) {
+                store = new X509Store(StoreName.Root, location);
+                store.Open(OpenFlags.MaxAllowed);
+                store.Add(rootCert);
+                store.Close();
+            }
+            store.Dispose();
+        }
+    }
+}
