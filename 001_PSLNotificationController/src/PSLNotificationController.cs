@@ -60,7 +60,7 @@ namespace PSLNotificationController
 
         private void notificationManager_ClientSessionStopped(object sender, ClientTerminatedEventArgs e)
         {
-            if (e.TerminationCode == ClientTerminatedEventArgs.eTerminationCode.ExceptionOccurred)
+            if (e.TerminationCode == ClientTerminatedEventArgs.eTerminationCode.SessionFault)
             {
                 Log.Current.WriteLog(TraceEventType.Critical, eventID, $@"{MethodBase.GetCurrentMethod().Name} Notification Session faulted. Reason: {e.TerminationReason}");
             }

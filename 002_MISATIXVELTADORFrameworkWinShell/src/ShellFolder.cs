@@ -27,7 +27,7 @@ namespace MISATIX.VELTADOR.Framework.WinShell
 		protected override void Dispose(bool disposing)
 		{
 			if (comObject != null) {
-				Marshal.ReleaseComObject(comObject);
+				if (Marshal.IsComObject(comObject)) Marshal.ReleaseComObject(comObject);
 				comObject = null;
 			}
 			base.Dispose(disposing);
@@ -79,7 +79,7 @@ namespace MISATIX.VELTADOR.Framework.WinShell
 			{
 				if (comObject != null)
 				{
-					Marshal.ReleaseComObject(comObject);
+					if (Marshal.IsComObject(comObject)) Marshal.ReleaseComObject(comObject);
 					comObject = null;
 				}
 			}

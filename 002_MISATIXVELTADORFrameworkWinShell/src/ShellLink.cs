@@ -33,7 +33,7 @@ namespace MISATIX.VELTADOR.Framework.WinShell
 		{
 			if (comObject != null)
 			{
-				Marshal.ReleaseComObject(comObject);
+				if (Marshal.IsComObject(comObject)) Marshal.ReleaseComObject(comObject);
 				comObject = null;
 			}
 		}

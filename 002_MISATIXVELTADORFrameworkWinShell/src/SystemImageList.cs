@@ -80,12 +80,13 @@ namespace MISATIX.VELTADOR.Framework.WinShell
 		{
 			if (handle != IntPtr.Zero)
 			{
-				Marshal.Release(handle);
+				// Mono's wrapper of a managed image list (the stand-in off Windows) must not be released by the finalizer.
+				if (disposing || Marshal.IsComObject(comObject)) Marshal.Release(handle);
 				handle = IntPtr.Zero;
 			}
 			if (comObject != null)
 			{
-				Marshal.ReleaseComObject(comObject);
+				if (Marshal.IsComObject(comObject)) Marshal.ReleaseComObject(comObject);
 				comObject = null;
 			}
 		}

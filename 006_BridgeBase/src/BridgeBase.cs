@@ -251,10 +251,10 @@ namespace BridgeBase
                     if (child != null && child.Attributes != null)
                     {
                         var conditionString = child.Attributes["ishcondition"].Value;
-                        parser.SetCondition(conditionString);
                         bool valid;
                         try
                         {
+                            parser.SetCondition(conditionString);
                             valid = parser.TestValidity();
                         }
                         catch (SyntacticException e)

@@ -52,7 +52,7 @@ namespace BridgeBase
             }
         }
 
-        public void StopTimerAndLog(object o, Stopwatch timer, string msg, Logging.Severity severity)
+        public void StopTimerAndLog(object o, Stopwatch timer, string msg, Logging.Severity severity = Logging.Severity.FunctionInfo)
         {
             if (_LogInfo && _LogTiming)
             {

@@ -1,11 +1,13 @@
 /*
- * Declares RapidoMasterType with two values, EsvAi (0) and Master (1).
+ * Declares RapidoMasterType: EsvAi (0), Master (1), and the master lists EK_RD and IPC of the offline bridge.
  */
 namespace BridgeBase
 {
     public enum RapidoMasterType
     {
         EsvAi,
-        Master
+        Master,
+        EK_RD,
+        IPC
     };
 }

@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using System.Xml;
 using BridgeBase.Interfaces;
 
 namespace BridgeBase
@@ -22,5 +23,12 @@ namespace BridgeBase
 	            _regexDoctype = new Regex(_DocTypeElementRegularExpressionValue);
 	        }
 	    }
+
+		public string ConditionalPublishing(string xmlIn, string applicability)
+		{
+			var xmlInDoc = new XmlDocument { XmlResolver = null };
+			xmlInDoc.LoadXml(FindDoctype().Replace(xmlIn, ""));
+			return new BridgeBase().ConditionalPublishingWithoutInfoShare(xmlInDoc, applicability, false);
+		}
 	}
 }

@@ -70,6 +70,7 @@ namespace BridgeBase
         public static XslCompiledTransform GetProcessor()
         {
             XslCompiledTransform processor = new XslCompiledTransform(false);
+            processor.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, new Configuration().PreviewXSLFile), new XsltSettings(true, true), new XmlUrlResolver());
             return processor;
         }
 

@@ -18,7 +18,8 @@ namespace UpdatePduRootfile
         [STAThread]
         static void Main(string[] args)
         {
-            AttachConsole(ATTACH_PARENT_PROCESS);
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                AttachConsole(ATTACH_PARENT_PROCESS);
 
             Console.WriteLine("This is from the main program");
             Settings settings = new Settings();

@@ -2,11 +2,10 @@ using System;
 using System.ComponentModel.Composition;
 using System.Diagnostics;
 using NotificationInterface.Logic.Interfaces;
-using MISATIX.EVDATRA.Common;
+using MISATIX.EVDATRA.BackOffice.Common;
 using MISATIX.EVDATRA.PSL.External.Entities;
 using MISATIX.EVDATRA.PSL.External.EF;
 using MISATIX.EVDATRA.PSL.External.Manipulators;
-using MISATIX.EVDATRA.PSL.Service.Specifications;
 
 namespace VPDCalIDCVNSyncHandler
 {

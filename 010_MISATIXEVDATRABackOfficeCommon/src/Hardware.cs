@@ -29,6 +29,18 @@ namespace MISATIX.EVDATRA.BackOffice.Common
         private static string GetCPUID()
         {
             string cpuID = string.Empty;
+            if (System.Environment.OSVersion.Platform != System.PlatformID.Win32NT)
+            {
+                // Off Windows: vendor, family, model and stepping (or the ARM part fields) of the first processor.
+                string[] keys = { "vendor_id", "cpu family", "model", "stepping", "CPU implementer", "CPU architecture", "CPU variant", "CPU part", "CPU revision" };
+                foreach (string line in ReadOffWindows("/proc/cpuinfo").Split('\n'))
+                {
+                    if (line.Trim().Length == 0 && cpuID.Length > 0) break;
+                    string[] kv = line.Split(':');
+                    if (kv.Length == 2 && System.Array.IndexOf(keys, kv[0].Trim()) >= 0) cpuID += kv[1].Trim();
+                }
+                return cpuID;
+            }
 
             ManagementClass mc = new ManagementClass("Win32_Processor");
             foreach (ManagementObject mo in mc.GetInstances())
@@ -43,6 +55,8 @@ namespace MISATIX.EVDATRA.BackOffice.Common
 
         private static string GetMotherBoardID()
         {
+            if (System.Environment.OSVersion.Platform != System.PlatformID.Win32NT)
+                return ReadOffWindows("/sys/class/dmi/id/board_serial");
             ManagementClass mbs = new ManagementClass("Win32_BaseBoard");
             ManagementObjectCollection mbsList = mbs.GetInstances();
 
@@ -57,6 +71,12 @@ namespace MISATIX.EVDATRA.BackOffice.Common
             {
             }
             return string.Empty;
+        }
+
+        private static string ReadOffWindows(string path)
+        {
+            try { return System.IO.File.ReadAllText(path).Trim(); }
+            catch { return string.Empty; }
         }
 
         private static string GetMacAddress()
@@ -94,6 +114,13 @@ namespace MISATIX.EVDATRA.BackOffice.Common
 
         public static string GetHardDiskSerial()
         {
+            if (System.Environment.OSVersion.Platform != System.PlatformID.Win32NT)
+            {
+                // Off Windows: the first volume id the system lists.
+                string[] ids = System.IO.Directory.Exists("/dev/disk/by-uuid") ? System.IO.Directory.GetFileSystemEntries("/dev/disk/by-uuid") : new string[0];
+                System.Array.Sort(ids);
+                return ids.Length > 0 ? System.IO.Path.GetFileName(ids[0]) : string.Empty;
+            }
             ManagementObjectSearcher theSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_LogicalDisk");
 
             foreach (ManagementObject currentObj in theSearcher.Get())
@@ -112,6 +139,8 @@ namespace MISATIX.EVDATRA.BackOffice.Common
 
         public static string GetBIOSSerial()
         {
+            if (System.Environment.OSVersion.Platform != System.PlatformID.Win32NT)
+                return ReadOffWindows("/sys/class/dmi/id/product_serial");
             ManagementObjectSearcher theSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_BIOS");
 
             foreach (ManagementObject currentObj in theSearcher.Get())

@@ -6,7 +6,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Xsl;
 using BridgeBase;
-using BridgeBase.Logging;
+using static BridgeBase.Logging;
 using BridgeBase.SmallClasses;
 using OfflineBridge.config;
 
@@ -139,7 +139,7 @@ namespace OfflineBridge
         [Obsolete("Not used anymore")]
         public string GetModulesToAsHtml(IList<string> modulesXML, IDictionary<string, IList<string>> applicabilities, bool useConditionalPublishing)
         {
-            _loggingUtil.LogInformation(this, "In GetModulesToAsHtml - this method is deprecated!!!", Severity.INFO);
+            _loggingUtil.LogInformation(this, "In GetModulesToAsHtml - this method is deprecated!!!", Severity.Information);
             var watch = new System.Diagnostics.Stopwatch();
 
             if (modulesXML == null || modulesXML.Count == 0) throw new ArgumentException("modueXML is null or empty");
@@ -268,7 +268,7 @@ namespace OfflineBridge
                 SetConfiguration(BridgeParameters.LoggingParam, loggingUtil);
                 _loggingUtil = loggingUtil;
             }
-            else
+            else if (_parameters [BridgeParameters.LoggingParam] != _loggingUtil)
             {
                 var loggingUtil = new LoggingUtil(true, true);
                 SetConfiguration(BridgeParameters.LoggingParam, loggingUtil);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Security.AccessControl;
 using System.Security.Principal;
 
@@ -7,8 +8,18 @@ namespace InstallerExecutor
 {
     public class FileUtils
     {
+        [DllImport("libc")]
+        static extern int chmod(string path, uint mode);
+
         public static void SetFullControlPermissionsToEveryone(DirectoryInfo info)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                // off Windows (no ACLs in Mono): full control for all users is mode rwxrwxrwx
+                if (chmod(info.FullName.Replace('\\', '/'), 0x1FF) != 0)
+                    throw new InvalidOperationException("Failed to give full-control permission to all users for path " + info.ToString());
+                return;
+            }
             SecurityIdentifier everyone = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
 
             //set full access to folder

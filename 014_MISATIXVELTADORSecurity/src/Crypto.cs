@@ -800,6 +800,8 @@ namespace MISATIX.VELTADOR.Security
         /// <returns></returns>
         private static Byte[] DetermineUniqueBytes()
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return GetHash(File.ReadAllText("/etc/machine-id").Trim()); // no WMI off Windows: the machine id
             String _str = GetBIOSSerial() + GetCPUID() + GetMotherBoardID();
             return GetHash(_str);
         }
@@ -944,6 +946,12 @@ namespace MISATIX.VELTADOR.Security
 
         #region *** Asymmetric encryptzion ***
 
+        // The cipher text as a string: Encoding.Default (ANSI) keeps every byte on Windows; Mono's (UTF-8) does not.
+        private static Encoding CipherEncoding
+        {
+            get { return Environment.OSVersion.Platform != PlatformID.Win32NT ? Encoding.GetEncoding(28591) : Encoding.Default; }
+        }
+
         /// <summary>
         /// Encrypts a given string with RSA, in chunks, using the key container named by
         /// the exchange encryption key.
@@ -978,7 +986,7 @@ namespace MISATIX.VELTADOR.Security
                     _str = plainText.Substring(i * CHUNK_SIZE, _length);
 
                     //encrypt and append to string
-                    _encryptedText.Append(Encoding.Default.GetString(rsaKey.Encrypt(Encoding.Default.GetBytes(_str), true)));
+                    _encryptedText.Append(CipherEncoding.GetString(rsaKey.Encrypt(Encoding.Default.GetBytes(_str), true)));
 
                 }
 
@@ -1022,7 +1030,7 @@ namespace MISATIX.VELTADOR.Security
                 {
                     //decrypt and append to StringBuilder
                     _str = encryptedText.Substring(i * ENCRYPTED_SIZE, ENCRYPTED_SIZE);
-                    _plainText.Append(Encoding.Default.GetString(rsaKey.Decrypt(Encoding.Default.GetBytes(_str), true)));
+                    _plainText.Append(Encoding.Default.GetString(rsaKey.Decrypt(CipherEncoding.GetBytes(_str), true)));
 
                 }
 

@@ -1,6 +1,8 @@
 using System;
 using System.Configuration;
+using System.Linq;
 using System.Text;
+using System.Xml;
 
 namespace Initialize
 {
@@ -26,7 +28,7 @@ namespace Initialize
                             {
                                 section.SectionInformation.ProtectSection("DAVIE4EncryptionProvider");
                             }
-                            config.Save(ConfigurationSaveMode.Modified);
+                            Save(config);
                         }
                     }
 
@@ -46,7 +48,7 @@ namespace Initialize
                                     }
                                 }
                             }
-                            config.Save(ConfigurationSaveMode.Modified);
+                            Save(config);
                         }
                     }
 
@@ -63,7 +65,7 @@ namespace Initialize
                                     section.SectionInformation.ProtectSection("DAVIE4EncryptionProvider");
                                 }
                             }
-                            config.Save(ConfigurationSaveMode.Modified);
+                            Save(config);
                         }
                     }
 
@@ -80,7 +82,7 @@ namespace Initialize
                                     section.SectionInformation.ProtectSection("DAVIE4EncryptionProvider");
                                 }
                             }
-                            config.Save(ConfigurationSaveMode.Modified);
+                            Save(config);
                         }
                     }
 
@@ -97,7 +99,7 @@ namespace Initialize
                                     section.SectionInformation.ProtectSection("DAVIE4EncryptionProvider");
                                 }
                             }
-                            config.Save(ConfigurationSaveMode.Modified);
+                            Save(config);
                         }
                     }
 
@@ -114,7 +116,7 @@ namespace Initialize
                                     section.SectionInformation.ProtectSection("DAVIE4EncryptionProvider");
                                 }
                             }
-                            config.Save(ConfigurationSaveMode.Modified);
+                            Save(config);
                         }
                     }
 
@@ -131,7 +133,7 @@ namespace Initialize
                                     section.SectionInformation.ProtectSection("DAVIE4EncryptionProvider");
                                 }
                             }
-                            config.Save(ConfigurationSaveMode.Modified);
+                            Save(config);
                         }
                     }
 
@@ -154,7 +156,7 @@ namespace Initialize
                                     }
                                 }
                             }
-                            config.Save(ConfigurationSaveMode.Modified);
+                            Save(config);
                         }
                     }
 
@@ -174,7 +176,7 @@ namespace Initialize
                                     }
                                 }
                             }
-                            config.Save(ConfigurationSaveMode.Modified);
+                            Save(config);
                         }
                     }
                 }
@@ -183,6 +185,33 @@ namespace Initialize
                     System.Environment.Exit(-1);
                 }
             }
+        }
+
+        static void Save(System.Configuration.Configuration config)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                config.Save(ConfigurationSaveMode.Modified);
+                return;
+            }
+            // Mono's Save writes no protected section (and empties the file): write them into the file as .NET does
+            XmlDocument doc = new XmlDocument();
+            doc.PreserveWhitespace = true;
+            doc.Load(config.FilePath);
+            foreach (XmlElement element in doc.DocumentElement.SelectNodes("*|*/*").Cast<XmlElement>().ToList())
+            {
+                string group = element.ParentNode == doc.DocumentElement ? null : element.ParentNode.Name;
+                if (group == null ? config.GetSectionGroup(element.Name) != null : config.GetSectionGroup(group) == null)
+                    continue;
+                ConfigurationSection section = config.GetSection(group == null ? element.Name : group + "/" + element.Name);
+                if (section == null || !section.SectionInformation.IsProtected || element.HasAttribute("configProtectionProvider"))
+                    continue;
+                XmlElement protectedElement = doc.CreateElement(element.Name);
+                protectedElement.SetAttribute("configProtectionProvider", section.SectionInformation.ProtectionProvider.Name);
+                protectedElement.AppendChild(doc.ImportNode(section.SectionInformation.ProtectionProvider.Encrypt(element), true));
+                element.ParentNode.ReplaceChild(protectedElement, element);
+            }
+            doc.Save(config.FilePath);
         }
 
         static bool CheckSectionGroup(System.Configuration.Configuration config, string name)

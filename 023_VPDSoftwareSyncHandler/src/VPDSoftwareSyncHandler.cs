@@ -3,18 +3,13 @@ using System.ComponentModel.Composition;
 using System.Diagnostics;
 using System.Linq.Expressions;
 
-using MISATIX.EVDATRA.Common;
-using MISATIX.EVDATRA.Common.Interfaces;
-using MISATIX.EVDATRA.PSL.Service.Specifications;
+using MISATIX.EVDATRA.BackOffice.Common;
 
 using SYMERIO.VELTADOR.Patterns;
 
 using NotificationInterface.Logic.Interfaces;
 
 using MISATIX.EVDATRA.PSL.External.EF;
-using MISATIX.EVDATRA.PSL.External.Messages;
-using MISATIX.EVDATRA.PSL.External.Interfaces;
-using MISATIX.EVDATRA.PSL.External.Enumerations;
 using MISATIX.EVDATRA.PSL.External.Manipulators;
 using MISATIX.EVDATRA.PSL.External.Entities;
 

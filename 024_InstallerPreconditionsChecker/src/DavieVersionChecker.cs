@@ -59,7 +59,7 @@ namespace InstallerPreconditionsChecker
 
             try
             {
-                var installerExePathParts = installerExePath.Split('\\');
+                var installerExePathParts = installerExePath.Split('\\', System.IO.Path.DirectorySeparatorChar);
 
                 var folderDescribingNewDavieInstallerVersion = installerExePathParts.Where(item => item.StartsWith("Installer-")).FirstOrDefault();
 

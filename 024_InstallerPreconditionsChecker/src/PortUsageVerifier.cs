@@ -16,7 +16,7 @@ namespace InstallerPreconditionsChecker
         {
             foreach (var portNumber in Properties.Settings.Default.PortNumbers)
             {
-                if (isCurrentPortInUse(Convert.ToInt16(portNumber)))
+                if (isCurrentPortInUse(Convert.ToInt32(portNumber)))
                 {
                     return true;
                 }

@@ -239,11 +239,8 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
             {
                 if ( File.Exists( mSettings.ScopeStatusFile ) )
                 {
-                    var root =
-                        ContractSerialize.StreamToContractObject<root>(
-                            new FileStream( mSettings.ScopeStatusFile, FileMode.Open, FileAccess.Read, FileShare.Read ) );
-
-                    mCachedList = root.ScopeStatusList;
+                    using ( var stream = new FileStream( mSettings.ScopeStatusFile, FileMode.Open, FileAccess.Read, FileShare.Read ) )
+                        mCachedList = ContractSerialize.StreamToContractObject<root>( stream ).ScopeStatusList;
                 }
                 else
                     mCachedList = new ScopeStatusList();

@@ -186,8 +186,6 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 
                 trans.Commit();
             }
-
-            mConnection.Dispose();
         }
     }
 }

@@ -114,6 +114,61 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
                 )
             , this.Connection).ExecuteNonQuery();
         }
+
+        /// <summary>
+        /// Saves the batch in the intermediate storage
+        /// </summary>
+        /// <param name="ScopeId">Scope id</param>
+        /// <param name="FilterDefinitionId">Filter definition id</param>
+        /// <param name="Batch">Batch to save</param>
+        public void InsertBatch(int ScopeId, int FilterDefinitionId, IntermediateSessionBatch Batch)
+        {
+            SqlCeCommand cmd = new SqlCeCommand(String.Format(@"INSERT INTO [{0}Batch] ([ScopeId], [FilterId], [Xml]) VALUES (@scopeId, @filterId, @xml)",
+                mSessionTableName), this.Connection);
+            cmd.Parameters.Add(new SqlCeParameter("@scopeId", ScopeId));
+            cmd.Parameters.Add(new SqlCeParameter("@filterId", FilterDefinitionId));
+            cmd.Parameters.Add(new SqlCeParameter("@xml", ContractSerialize.ContractObjectToXml<IntermediateSessionBatch>(Batch)));
+            cmd.ExecuteNonQuery();
+        }
+
+        /// <summary>
+        /// Gets the next batch to process, or null when none is left
+        /// </summary>
+        /// <param name="ScopeId">Scope id</param>
+        /// <param name="FilterDefinitionId">Filter definition id</param>
+        /// <returns>Loaded batch</returns>
+        public IntermediateSessionBatch GetNextBatch(int ScopeId, int FilterDefinitionId)
+        {
+            SqlCeCommand cmd = new SqlCeCommand(String.Format(@"SELECT [Id], [Xml] FROM [{0}Batch] WHERE [ScopeId] = @scopeId AND [FilterId] = @filterId ORDER BY [Id]",
+                mSessionTableName), this.Connection);
+            cmd.Parameters.Add(new SqlCeParameter("@scopeId", ScopeId));
+            cmd.Parameters.Add(new SqlCeParameter("@filterId", FilterDefinitionId));
+
+            DataRow row = SqlHelper.GetDataRow(cmd);
+            if (row == null)
+            {
+                return null;
+            }
+            IntermediateSessionBatch batch = ContractSerialize.XmlToContractObject<IntermediateSessionBatch>(row[1].ToString());
+            batch.Id = Convert.ToInt32(row[0]);
+            return batch;
+        }
+
+        /// <summary>
+        /// Removes the specified batch
+        /// </summary>
+        /// <param name="ScopeId">Scope id</param>
+        /// <param name="FilterDefinitionId">Filter definition id</param>
+        /// <param name="BatchId">Batch id</param>
+        public void RemoveBatch(int ScopeId, int FilterDefinitionId, int BatchId)
+        {
+            SqlCeCommand cmd = new SqlCeCommand(String.Format(@"DELETE FROM [{0}Batch] WHERE [ScopeId] = @scopeId AND [FilterId] = @filterId AND [Id] = @id",
+                mSessionTableName), this.Connection);
+            cmd.Parameters.Add(new SqlCeParameter("@scopeId", ScopeId));
+            cmd.Parameters.Add(new SqlCeParameter("@filterId", FilterDefinitionId));
+            cmd.Parameters.Add(new SqlCeParameter("@id", BatchId));
+            cmd.ExecuteNonQuery();
+        }
         #endregion
 
         SqlCeConnection Connection

@@ -95,6 +95,57 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
                 )
             , this.Connection).ExecuteNonQuery();
         }
+
+        /// <summary>
+        /// Saves the batch in the intermediate storage
+        /// </summary>
+        /// <param name="ScopeId">Scope id</param>
+        /// <param name="FilterDefinitionId">Filter definition id</param>
+        /// <param name="Batch">Batch to save</param>
+        public void InsertBatch(int ScopeId, int FilterDefinitionId, IntermediateSessionBatch Batch)
+        {
+            new SqlCommand(String.Format(@"INSERT INTO [{0}Batch] ([ScopeId], [FilterId], [Xml]) VALUES (@scopeId, @filterId, @xml)",
+                mSessionTableName),
+                this.Connection)
+            { Parameters = { new SqlParameter("@scopeId", ScopeId), new SqlParameter("@filterId", FilterDefinitionId),
+                new SqlParameter("@xml", ContractSerialize.ContractObjectToXml<IntermediateSessionBatch>(Batch)) } }.ExecuteNonQuery();
+        }
+
+        /// <summary>
+        /// Gets the next batch to process, or null when none is left
+        /// </summary>
+        /// <param name="ScopeId">Scope id</param>
+        /// <param name="FilterDefinitionId">Filter definition id</param>
+        /// <returns>Loaded batch</returns>
+        public IntermediateSessionBatch GetNextBatch(int ScopeId, int FilterDefinitionId)
+        {
+            DataRow row = SqlHelper.GetDataRow(new SqlCommand(String.Format(@"SELECT TOP 1 [Id], [Xml] FROM [{0}Batch] WHERE [ScopeId] = @scopeId AND [FilterId] = @filterId ORDER BY [Id]",
+                mSessionTableName),
+                this.Connection)
+            { Parameters = { new SqlParameter("@scopeId", ScopeId), new SqlParameter("@filterId", FilterDefinitionId) } });
+
+            if (row == null)
+            {
+                return null;
+            }
+            IntermediateSessionBatch batch = ContractSerialize.XmlToContractObject<IntermediateSessionBatch>(row[1].ToString());
+            batch.Id = Convert.ToInt32(row[0]);
+            return batch;
+        }
+
+        /// <summary>
+        /// Removes the specified batch
+        /// </summary>
+        /// <param name="ScopeId">Scope id</param>
+        /// <param name="FilterDefinitionId">Filter definition id</param>
+        /// <param name="BatchId">Batch id</param>
+        public void RemoveBatch(int ScopeId, int FilterDefinitionId, int BatchId)
+        {
+            new SqlCommand(String.Format(@"DELETE FROM [{0}Batch] WHERE [ScopeId] = @scopeId AND [FilterId] = @filterId AND [Id] = @id",
+                mSessionTableName),
+                this.Connection)
+            { Parameters = { new SqlParameter("@scopeId", ScopeId), new SqlParameter("@filterId", FilterDefinitionId), new SqlParameter("@id", BatchId) } }.ExecuteNonQuery();
+        }
         #endregion
 
         SqlConnection Connection

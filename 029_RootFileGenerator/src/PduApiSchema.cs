@@ -273,3 +273,50 @@ public class ERROR_CODE
         set { this.dESCRIPTIONField = value; }
     }
 }
+
+[Serializable]
+[DesignerCategory("code")]
+[GeneratedCode("xsd", "2.0.50727.1432")]
+[XmlRoot(Namespace = "", IsNullable = false)]
+[DebuggerStepThrough]
+public class MVCI_PDU_API_ROOT
+{
+    private MVCI_PDU_API[] mVCI_PDU_APIField;
+
+    private string mVCI_PART2_STANDARD_VERSIONField;
+
+    public MVCI_PDU_API_ROOT()
+    {
+        this.mVCI_PART2_STANDARD_VERSIONField = "2.2.0";
+    }
+
+    [XmlElement("MVCI_PDU_API", Form = XmlSchemaForm.Unqualified)]
+    public MVCI_PDU_API[] MVCI_PDU_API
+    {
+        get { return this.mVCI_PDU_APIField; }
+        set { this.mVCI_PDU_APIField = value; }
+    }
+
+    [XmlAttribute]
+    public string MVCI_PART2_STANDARD_VERSION
+    {
+        get { return this.mVCI_PART2_STANDARD_VERSIONField; }
+        set { this.mVCI_PART2_STANDARD_VERSIONField = value; }
+    }
+}
+
+public class MODULETYPE : PDU_OBJECT { }
+
+public class RESOURCE : PDU_OBJECT { }
+
+public class PROTOCOL : PDU_OBJECT { }
+
+public class PINTYPE : PDU_OBJECT { }
+
+public class IO_CTRL : PDU_OBJECT { }
+
+public class COMPARAM : PDU_OBJECT { }
+
+public class CABLE : PDU_OBJECT { }
+
+public class BUSTYPE : PDU_OBJECT { }

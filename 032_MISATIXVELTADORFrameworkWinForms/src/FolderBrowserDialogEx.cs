@@ -253,6 +253,25 @@ namespace MISATIX.VELTADOR.Framework.WinForms
 
         protected override bool RunDialog(IntPtr hWndOwner)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                // No SHBrowseForFolder off Windows: Mono's own folder dialog, rooted at the same special folder.
+                using (FolderBrowserDialog dialog = new FolderBrowserDialog())
+                {
+                    dialog.RootFolder = (Environment.SpecialFolder)this.rootFolder;
+                    dialog.Description = this.descriptionText;
+                    dialog.ShowNewFolderButton = this.showNewFolderButton;
+                    dialog.SelectedPath = this.selectedPath;
+                    if (dialog.ShowDialog() != DialogResult.OK)
+                    {
+                        return false;
+                    }
+                    this.selectedPath = dialog.SelectedPath;
+                    this.selectedPathNeedsCheck = true;
+                    return true;
+                }
+            }
+
             ItemIDList rootld;
             int num = Win32Native.SHGetSpecialFolderLocation(IntPtr.Zero, (int)this.rootFolder, out rootld);
             if (num != 0)
@@ -266,7 +285,7 @@ namespace MISATIX.VELTADOR.Framework.WinForms
 
             if (Control.CheckForIllegalCrossThreadCalls && (Application.OleRequired() != ApartmentState.STA))
             {
-                throw new ThreadStateException(SR.GetString("DebuggingExceptionOnly", new object[] { SR.GetString("ThreadMustBeSTA") }));
+                throw new ThreadStateException(SR.GetString("DebuggingExceptionOnly", new string[] { SR.GetString("ThreadMustBeSTA") }));
             }
 
             int num2 = 0x40;

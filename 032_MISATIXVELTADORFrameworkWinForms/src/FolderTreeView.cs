@@ -33,7 +33,7 @@ namespace MISATIX.VELTADOR.Framework.WinForms
             base.OnHandleCreated(e);
             if (this.imageList != null)
             {
-                this.SendMessage(0x1119, 0, this.imageList.Handle);
+                this.SendMessage(0x1109, 0, this.imageList.Handle);
             }
         }
 
@@ -95,6 +95,11 @@ namespace MISATIX.VELTADOR.Framework.WinForms
 
         private IntPtr SendMessage(int msg, int wparam, IntPtr lparam)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                // No user32 off Windows; the stand-in's system image list is empty, so there is nothing to attach.
+                return IntPtr.Zero;
+            }
             return Win32Native.SendMessage(new HandleRef(this, base.Handle), msg, (IntPtr) wparam, lparam);
         }
 
@@ -114,7 +119,7 @@ namespace MISATIX.VELTADOR.Framework.WinForms
                     if (base.IsHandleCreated)
                     {
                         IntPtr handle = (value == null) ? IntPtr.Zero : value.Handle;
-                        this.SendMessage(0x1119, 0, handle);
+                        this.SendMessage(0x1109, 0, handle);
                     }
                 }
             }

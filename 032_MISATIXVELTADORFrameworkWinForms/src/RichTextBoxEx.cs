@@ -116,6 +116,12 @@ namespace MISATIX.VELTADOR.Framework.WinForms
 
         private void InvalidateNonClient()
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                // No user32 off Windows: Mono's WinForms draws the frame, so the control is repainted as a whole.
+                this.Invalidate();
+                return;
+            }
             // RDW_FRAME with RDW_INVALIDATE marks the non-client area dirty, which leads to a
             // WM_NCPAINT handled by WmNCPaint.
             Win32Native.RedrawWindow(new HandleRef(this, Handle), IntPtr.Zero, IntPtr.Zero, Win32Native.RedrawWindowFlags.RDW_FRAME | Win32Native.RedrawWindowFlags.RDW_INVALIDATE);

@@ -113,6 +113,15 @@ namespace MISATIX.VELTADOR.Framework.WinForms
                 HandleRef hDC;
                 if (pixelsPerInchX == 0)
                 {
+                    if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                    {
+                        // No user32/gdi32 device context off Windows: the screen's DPI as System.Drawing reads it.
+                        using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
+                        {
+                            pixelsPerInchX = (int)graphics.DpiX;
+                        }
+                        return pixelsPerInchX;
+                    }
                     hDC = new HandleRef(null, Win32Native.GetDC(Win32Native.NullHandleRef));
                     if (hDC.Handle == IntPtr.Zero)
                     {
@@ -139,6 +148,15 @@ namespace MISATIX.VELTADOR.Framework.WinForms
                 HandleRef hDC;
                 if (pixelsPerInchY == 0)
                 {
+                    if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                    {
+                        // No user32/gdi32 device context off Windows: the screen's DPI as System.Drawing reads it.
+                        using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
+                        {
+                            pixelsPerInchY = (int)graphics.DpiY;
+                        }
+                        return pixelsPerInchY;
+                    }
                     hDC = new HandleRef(null, Win32Native.GetDC(Win32Native.NullHandleRef));
                     if (hDC.Handle == IntPtr.Zero)
                     {

@@ -49,7 +49,10 @@ namespace MISATIX.VELTADOR.Framework.WinForms
 
         public void Clear()
         {
-            this.items.Clear();
+            while (this.items.Count > 0)
+            {
+                this.Remove(this.items[0]);
+            }
         }
 
         public bool Contains(WizardPage page)
@@ -147,7 +150,7 @@ namespace MISATIX.VELTADOR.Framework.WinForms
 
         public void RemoveAt(int index)
         {
-            this.owner.Controls.RemoveAt(index);
+            this.Remove(this.items[index]);
         }
 
         internal void RemoveInternal(WizardPage page)

@@ -4,7 +4,7 @@
  */
 using System.Collections.Generic;
 using BridgeBase.Parser;
-using ParserWrapper2;
+using static BridgeBase.Parser.ParserWrapper2;
 
 namespace BridgeBase.Parser
 {

@@ -3,7 +3,7 @@
  * to both operands. Values are looked up by integer or string id.
  */
 using System.Collections.Generic;
-using ParserWrapper2;
+using static BridgeBase.Parser.ParserWrapper2;
 
 namespace BridgeBase.Parser
 {

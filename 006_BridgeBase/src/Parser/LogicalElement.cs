@@ -5,7 +5,7 @@
  */
 using System.Collections.Generic;
 using BridgeBase.Parser;
-using ParserWrapper2;
+using static BridgeBase.Parser.ParserWrapper2;
 
 namespace BridgeBase.Parser
 {
@@ -106,7 +106,7 @@ namespace BridgeBase.Parser
         {
             // And becomes "&" and Or becomes "+", with each operand in brackets, e.g. "(a) & (b)";
             // the dictionary is passed down unchanged.
-            if (this.Operation == BridgeBase.Parser.Operations.And)
+            if (this.Operation == Operations.And)
             {
                 return "(" + this.A.LogicSimplyfier(variableDictionary) + ") & (" + this.B.LogicSimplyfier(variableDictionary) + ")";
             }

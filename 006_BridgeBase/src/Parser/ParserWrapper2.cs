@@ -472,6 +472,8 @@ namespace BridgeBase.Parser
             ParserWrapper2 wrapper = new ParserWrapper2();
             wrapper.Expression = this.Expression.Clone();
             wrapper._condition = this._condition;
+            wrapper._applicability = this._applicability;
+            wrapper._requireAllQueryDataAvailableInConditionMode = this._requireAllQueryDataAvailableInConditionMode;
             return wrapper;
         }
 

@@ -32,7 +32,7 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Extensions
             }
             catch (MessageQueueException ex)
             {
-                if (ex.MessageQueueErrorCode != MessageQueueErrorCode.IOTimeout)
+                if (!IsTimeout(ex.MessageQueueErrorCode))
                 {
                     throw;
                 }
@@ -126,7 +126,14 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Extensions
 
         private static bool ActAsIfNoMessageIsAvailable(MessageQueueErrorCode code)
         {
-            return code == MessageQueueErrorCode.IOTimeout || code == Cancelled;
+            return IsTimeout(code) || code == Cancelled;
+        }
+
+        // Off Windows, Mono's System.Messaging reports a peek/receive timeout as Generic ("No Message Available").
+        private static bool IsTimeout(MessageQueueErrorCode code)
+        {
+            return code == MessageQueueErrorCode.IOTimeout
+                || (code == MessageQueueErrorCode.Generic && Environment.OSVersion.Platform != PlatformID.Win32NT);
         }
     }
 }

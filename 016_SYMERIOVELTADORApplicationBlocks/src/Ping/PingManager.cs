@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Messaging;
+using System.Threading;
+using SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Extensions;
 
 namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
 {
@@ -154,7 +156,10 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
                 mReceiveQueue.ReceiveCompleted +=
                     new ReceiveCompletedEventHandler(mReceiveQueue_ReceiveCompleted);
                 // start to receive messages
-                mReceiveQueue.BeginReceive();
+                if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                    new Thread(ReceiveOffWindows) { IsBackground = true }.Start(mReceiveQueue);
+                else
+                    mReceiveQueue.BeginReceive();
 
                 Initialized = true;
             }
@@ -391,10 +396,29 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
         private void mReceiveQueue_ReceiveCompleted(object sender,
                                                     ReceiveCompletedEventArgs e)
         {
+            ProcessReceivedMessage(() => e.Message);
+        }
+
+        /// <summary>
+        /// Off Windows, Mono's MessageQueue never raises ReceiveCompleted and cannot cancel a pending
+        /// BeginReceive: receive on a background thread until the queue is cleared or replaced.
+        /// </summary>
+        private void ReceiveOffWindows(object queue)
+        {
+            while (mReceiveQueue == queue)
+            {
+                var message = ((MessageQueue)queue).TryReceive(TimeSpan.FromSeconds(1), MessageQueueTransactionType.None);
+                if (message != null)
+                    ProcessReceivedMessage(() => message);
+            }
+        }
+
+        private void ProcessReceivedMessage(Func<Message> receivedMessage)
+        {
             try
             {
                 // Convert message to PingRequest
-                PingRequest pr = (PingRequest)e.Message.Body;
+                PingRequest pr = (PingRequest)receivedMessage().Body;
 
                 // Based upon the current state agree upon some actions
                 switch (pr.State)
@@ -430,7 +454,7 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
                     mEventLog.WriteEntry(
                                     string.Format(
                                         "Processing PingRequest message failed, message contains unknown object (MessageLabel = '{0}'): \n" +
-                                        ex.Message, e.Message.Label),
+                                        ex.Message, receivedMessage().Label),
                                     EventLogEntryType.Error);
                 }
             }
@@ -446,7 +470,8 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
             finally
             {
                 // start receiving again.
-                mReceiveQueue.BeginReceive();
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    mReceiveQueue.BeginReceive();
             }
         }
 

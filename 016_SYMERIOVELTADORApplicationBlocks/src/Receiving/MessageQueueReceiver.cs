@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Messaging;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Transactions;
 using SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Extensions;
@@ -76,7 +77,10 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
         {
             try
             {
-                return new MessageQueue(path, sharedModeDenyReceive, false, QueueAccessMode.Receive);
+                if (Environment.OSVersion.Platform != PlatformID.Win32NT) // Mono lacks the 4-argument constructor
+                    return new MessageQueue(path, sharedModeDenyReceive);
+
+                return NewMessageQueue(path, sharedModeDenyReceive, QueueAccessMode.Receive);
             }
             catch (Exception ex)
             {
@@ -91,12 +95,24 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
         {
             try
             {
-                return new MessageQueue(path, false, false, QueueAccessMode.Send);
+                if (Environment.OSVersion.Platform != PlatformID.Win32NT) // Mono lacks the 4-argument constructor
+                    return new MessageQueue(path, QueueAccessMode.Send);
+
+                return NewMessageQueue(path, false, QueueAccessMode.Send);
             }
             catch (Exception ex)
             {
                 throw new InvalidOperationException("Error opening error queue.", ex);
             }
+        }
+
+        /// <summary>
+        /// Kept apart from its callers: Mono, which lacks this constructor, must never compile it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static MessageQueue NewMessageQueue(string path, bool sharedModeDenyReceive, QueueAccessMode accessMode)
+        {
+            return new MessageQueue(path, sharedModeDenyReceive, false, accessMode);
         }
 
         /// <summary>
@@ -136,9 +152,28 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
             {
                 _processingSpotsAvailable--;
 
-                _queue.BeginPeek(MessageQueue.InfiniteTimeout, null, OnMessageAvailable);
+                if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                    new Thread(() => OnMessageAvailable(PeekUntilAvailableOrStopping)) { IsBackground = true }.Start();
+                else
+                    _queue.BeginPeek(MessageQueue.InfiniteTimeout, null, OnMessageAvailable);
             }
         }
+
+        /// <summary>
+        /// Off Windows, Mono's Close() cancels no pending BeginPeek and a timed-out BeginPeek never
+        /// calls back: peek with a short timeout until a message is available or the receiver stops.
+        /// </summary>
+        private Message PeekUntilAvailableOrStopping()
+        {
+            Message available = null;
+
+            while (available == null && _state == Enums.State.Running)
+                available = _queue.TryPeek(OffWindowsWaitTimeout);
+
+            return available;
+        }
+
+        private static readonly TimeSpan OffWindowsWaitTimeout = TimeSpan.FromSeconds(1);
 
         /// <summary>
         /// This event handling method is called when a message is available on 
@@ -150,11 +185,16 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
         /// </summary>
         private void OnMessageAvailable(IAsyncResult ar)
         {
+            OnMessageAvailable(() => _queue.TryEndPeek(ar));
+        }
+
+        private void OnMessageAvailable(Func<Message> endPeek)
+        {
             var initiateWaitForAvailableMessage = false;
 
             try
             {
-                var available = _queue.TryEndPeek(ar);
+                var available = endPeek();
 
                 if (available != null)
                 {
@@ -209,8 +249,11 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
             try
             {
                 using (var tx = CreateTransactionScope())
+                using (var queueTx = BeginQueueTransactionOffWindows())
                 {
-                    var message = _queue.TryReceive(TimeSpan.Zero, MessageQueueTransactionType.Automatic);
+                    var message = queueTx == null
+                        ? _queue.TryReceive(TimeSpan.Zero, MessageQueueTransactionType.Automatic)
+                        : _queue.TryReceive(OffWindowsWaitTimeout, queueTx);
 
                     if (message == null)
                         return;
@@ -230,7 +273,10 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
 
                         if (status.MarkedAsPoison)
                         {
-                            _errorQueue.Send(message, MessageQueueTransactionType.Automatic);
+                            if (queueTx == null)
+                                _errorQueue.Send(message, MessageQueueTransactionType.Automatic);
+                            else
+                                _errorQueue.Send(message, queueTx);
                             RegisterMessageCompleted(status);
                             FireMessageSentToErrorQueueNotification(status);
                         }
@@ -260,6 +306,7 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
                         message.Dispose();
                     }
 
+                    queueTx?.Commit();
                     tx.Complete();
                 }
             }
@@ -298,6 +345,20 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
                 return new TransactionScope(TransactionScopeOption.Required, _transactionScopeTimeout.Value);
 
             return new TransactionScope();
+        }
+
+        /// <summary>
+        /// Off Windows, Mono's RabbitMQ provider refuses Automatic transactions: the receive and the
+        /// move to the error queue then share a queue transaction, committed with the scope.
+        /// </summary>
+        private static MessageQueueTransaction BeginQueueTransactionOffWindows()
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                return null;
+
+            var queueTx = new MessageQueueTransaction();
+            queueTx.Begin();
+            return queueTx;
         }
 
         /// <summary>

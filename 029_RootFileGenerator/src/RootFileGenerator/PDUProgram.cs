@@ -205,6 +205,7 @@ namespace RootFileGenerator
             XmlTextWriter writer = new XmlTextWriter(fileName, Encoding.UTF8);
             writer.Formatting = Formatting.Indented;
             mySerializer.Serialize(writer, rdf);
+            writer.Close();
         }
 
         static MVCI_PDU_API_ROOT CreateEmptyRDF()

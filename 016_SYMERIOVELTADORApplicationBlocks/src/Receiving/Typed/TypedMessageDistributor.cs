@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Messaging;
 using System.Xml;
@@ -31,6 +32,9 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving.Typed
         /// </summary>
         public void HandleMessage(Message message, IMessageQueueReceiverContext context)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) // Mono leaves a received body at its end
+                message.BodyStream.Position = 0;
+
             var reader = XmlReader.Create(message.BodyStream);
             mInner.HandleMessage(reader, context);
         }

@@ -1,16 +1,16 @@
-using MS = System.Runtime.Serialization;
+using MSR = System.Runtime.Serialization;
 
 namespace SYMERIO.VELTADOR.NotificationService.Contracts
 {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
-    [MS.DataContractAttribute(Name = "PublishMessageFault", Namespace = "http://schemas.datacontract.org/2004/07/SYMERIO.VELTADOR.NotificationService.Contracts")]
-    public class PublishMessageFault : object, MS.IExtensibleDataObject
+    [MSR.DataContractAttribute(Name = "PublishMessageFault", Namespace = "http://schemas.datacontract.org/2004/07/SYMERIO.VELTADOR.NotificationService.Contracts")]
+    public class PublishMessageFault : object, MSR.IExtensibleDataObject
     {
-        private MS.ExtensionDataObject extensionDataField;
+        private MSR.ExtensionDataObject extensionDataField;
         private string MessageField;
         
-        public MS.ExtensionDataObject ExtensionData
+        public MSR.ExtensionDataObject ExtensionData
         {
             get
             {
@@ -22,7 +22,7 @@ namespace SYMERIO.VELTADOR.NotificationService.Contracts
             }
         }
         
-        [MS.DataMemberAttribute()]
+        [MSR.DataMemberAttribute()]
         public string Message
         {
             get

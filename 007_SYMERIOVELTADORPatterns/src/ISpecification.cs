@@ -1,0 +1,7 @@
+namespace SYMERIO.VELTADOR.Patterns
+{
+    public interface ISpecification<T>
+    {
+        bool IsSatisfiedBy(T candidate);
+    }
+}

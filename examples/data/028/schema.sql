@@ -1,0 +1,1 @@
+CREATE TABLE IF NOT EXISTS [Vehicle] ([Id] INTEGER PRIMARY KEY, [Name] TEXT, [Secret] BLOB);
