@@ -81,10 +81,11 @@ namespace Examples
 
         private static int Ping(string queueA, string queueB, bool absent)
         {
-            if (!absent)
+            var b = absent ? null : PingManager.Instance;
+            if (b != null)
             {
-                PingManager.Instance.PingReceivedEvent += pr => Console.WriteLine("B: ping received from {0}", pr.Source);
-                PingManager.Instance.Initialize(queueB, true, "B", false);
+                b.PingReceivedEvent += pr => Console.WriteLine("B: ping received from {0}", pr.Source);
+                b.Initialize(queueB, true, "B", false);
                 PingManager.Instance = null; // the next Instance is application A's own manager
             }
             var a = PingManager.Instance;
@@ -92,7 +93,11 @@ namespace Examples
             a.PingResultEvent += (app, r) => { Console.WriteLine("{0}: ping result {1}", app, r); result.Set(); };
             a.Initialize(queueA, true, "A", false);
             a.SendPingRequest(a.CreatePingRequest("B", queueB, true, "ping", 5));
-            return result.WaitOne(TimeSpan.FromSeconds(20)) ? 0 : 1;
+            var done = result.WaitOne(TimeSpan.FromSeconds(20));
+            a.Clear();
+            b?.Clear();
+            Thread.Sleep(1500); // lets the receiving threads see the Clear before the process ends
+            return done ? 0 : 1;
         }
 
         private class Notifications : MessageQueueReceiverNotificationHandler

@@ -15,7 +15,10 @@ namespace EvvoDor.Connect.Client
 		/// </summary>
 		public Agent()
 		{
-			comObject = new USAgent();
+			if (Environment.OSVersion.Platform != PlatformID.Win32NT) // no COM off Windows: the agent's stand-in, stubs/USAgent
+				comObject = (USAgent)Activator.CreateInstance(Type.GetType("USAgent.Agent, USAgent", true));
+			else
+				comObject = new USAgent();
 		}
 
 		/// <summary>
@@ -43,7 +46,8 @@ namespace EvvoDor.Connect.Client
 		{
 			if (comObject != null)
 			{
-				Marshal.ReleaseComObject(comObject);
+				if (Marshal.IsComObject(comObject)) // not the managed stand-in
+					Marshal.ReleaseComObject(comObject);
 				comObject = null;
 			}
 		}

@@ -51,7 +51,8 @@ namespace EvvoDor.Connect.Client
 		{
 			if (comObject != null)
 			{
-				Marshal.ReleaseComObject(comObject);
+				if (Marshal.IsComObject(comObject)) // not the managed stand-in
+					Marshal.ReleaseComObject(comObject);
 				comObject = null;
 			}
 		}

@@ -53,8 +53,20 @@ namespace EvvoDor.Connect.Client
         public const uint ERROR_SUCCESS = 0;
         public const uint ERROR_MORE_DATA = 234;
 
-        [DllImport("msi.dll", CharSet = CharSet.Unicode)]
-        public static extern uint MsiGetProductInfo(string szProduct, string szProperty, StringBuilder lpValueBuf, ref uint pcchValueBuf);
+        public static uint MsiGetProductInfo(string szProduct, string szProperty, StringBuilder lpValueBuf, ref uint pcchValueBuf)
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) // no msi.dll off Windows: the stand-in in stubs/USAgent
+            {
+                object[] args = { szProduct, szProperty, lpValueBuf, pcchValueBuf };
+                uint result = (uint)Type.GetType("USAgent.Msi, USAgent", true).GetMethod("MsiGetProductInfo").Invoke(null, args);
+                pcchValueBuf = (uint)args[3];
+                return result;
+            }
+            return NativeMsiGetProductInfo(szProduct, szProperty, lpValueBuf, ref pcchValueBuf);
+        }
+
+        [DllImport("msi.dll", CharSet = CharSet.Unicode, EntryPoint = "MsiGetProductInfo")]
+        private static extern uint NativeMsiGetProductInfo(string szProduct, string szProperty, StringBuilder lpValueBuf, ref uint pcchValueBuf);
         public const string INSTALLPROPERTY_PRODUCTNAME = "ProductName";
         public const string INSTALLPROPERTY_VERSIONSTRING = "VersionString";
     }

@@ -56,11 +56,44 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates {
             // apply oid filtering
             X509Certificate2Collection oidFilteredCol =
                 store.Certificates.Find(X509FindType.FindByTemplateName, _templateName, false);
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) // Mono's Find matches no template extension
+                oidFilteredCol = FindByTemplateName(store.Certificates, _templateName);
 
             _CertsCol.AddRange(oidFilteredCol);
             store.Close();
             store.Dispose();
             _lastSearchLocation = location;
+        }
+
+        /// <summary>
+        /// off Windows: the certificates whose V1 template extension (1.3.6.1.4.1.311.20.2) holds the name
+        /// or whose V2 template extension (1.3.6.1.4.1.311.21.7) starts with the oid, as FindByTemplateName does
+        /// </summary>
+        private static X509Certificate2Collection FindByTemplateName(X509Certificate2Collection certificates, string template) {
+            X509Certificate2Collection found = new X509Certificate2Collection();
+            foreach (X509Certificate2 cert in certificates) {
+                foreach (X509Extension ext in cert.Extensions) {
+                    byte[] d = ext.RawData;
+                    if ((ext.Oid.Value == "1.3.6.1.4.1.311.20.2" && d.Length > 2 && d[0] == 0x1E
+                            && string.Equals(System.Text.Encoding.BigEndianUnicode.GetString(d, 2, d[1]), template, StringComparison.OrdinalIgnoreCase))
+                        || (ext.Oid.Value == "1.3.6.1.4.1.311.21.7" && d.Length > 4 && d[2] == 0x06 && DecodeOid(d, 4, d[3]) == template))
+                        found.Add(cert);
+                }
+            }
+            return found;
+        }
+
+        private static string DecodeOid(byte[] d, int start, int length) {
+            System.Text.StringBuilder oid = new System.Text.StringBuilder((d[start] / 40) + "." + (d[start] % 40));
+            long value = 0;
+            for (int i = start + 1; i < start + length && i < d.Length; i++) {
+                value = (value << 7) | (d[i] & 0x7Fu);
+                if ((d[i] & 0x80) == 0) {
+                    oid.Append('.').Append(value);
+                    value = 0;
+                }
+            }
+            return oid.ToString();
         }
 
         /// <summary>

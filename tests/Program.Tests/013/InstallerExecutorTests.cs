@@ -49,7 +49,7 @@ namespace Program.Tests
             Assert.Contains("<exitCode>3</exitCode>", Result("P1"));
             var requests = api.Requests.Skip(firstRequest).ToList();
             Assert.Contains(requests, r => r.StartsWith("POST /api/1.0/installation/updateInstallationStatus")
-                && r.Contains("\"updateId\":\"" + updateId + "\"") && r.Contains("\"taskCounter\":3"));
+                && r.Contains("\"updateId\":\"" + updateId + "\"") && r.Contains("\"totalNrOfTasks\":3"));
             Assert.Equal("GET /api/1.0/installation/checkForResults ", requests.Last());
         }
 
