@@ -25,8 +25,12 @@ namespace Examples
     {
         public static int Run(string[] args)
         {
-            // Mono's RabbitMQ client keeps its pooled broker connections on foreground threads: end the process here.
-            Environment.Exit(Run016(args));
+            // Mono's RabbitMQ client keeps its pooled broker connections on foreground threads: end the process here,
+            // once the queue transactions PingManager leaves undisposed are finalized while their connections are up.
+            var exitCode = Run016(args);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Environment.Exit(exitCode);
             return 0;
         }
 
@@ -96,7 +100,6 @@ namespace Examples
             var done = result.WaitOne(TimeSpan.FromSeconds(20));
             a.Clear();
             b?.Clear();
-            Thread.Sleep(1500); // lets the receiving threads see the Clear before the process ends
             return done ? 0 : 1;
         }
 

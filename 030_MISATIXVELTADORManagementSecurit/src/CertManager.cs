@@ -34,6 +34,10 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates {
         // the certificatecollection
         private readonly X509Certificate2Collection _CertsCol;
 
+        // Mono opens a store asked for MaxAllowed read-only
+        private static readonly OpenFlags MaxAllowed =
+            Environment.OSVersion.Platform != PlatformID.Win32NT ? OpenFlags.ReadWrite : OpenFlags.MaxAllowed;
+
         // cache if store was set already
         private StoreLocation _lastSearchLocation;
 
@@ -50,7 +54,7 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates {
                 _CertsCol.Clear();
 
             // load the machine store
-            X509Store store = new X509Store(location);
+            X509Store store = new X509Store(StoreName.My, location); // "MY" (the default) is not "My" to Mono
             store.Open(OpenFlags.ReadOnly);
 
             // apply oid filtering
@@ -103,7 +107,7 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates {
             OpenStore = true, EnumerateCertificates = true, RemoveFromStore = true)]
         public void RemoveCertificates(StoreLocation location, RemoveParameters options = RemoveParameters.Expired) {
             X509Certificate2Collection collection = new X509Certificate2Collection();
-            X509Store store = new X509Store(location);
+            X509Store store = new X509Store(StoreName.My, location); // "MY" (the default) is not "My" to Mono
             store.Open(OpenFlags.ReadWrite);
 
             if (options == RemoveParameters.All) {
@@ -301,7 +305,7 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates {
             }
 
             store = new X509Store(StoreName.CertificateAuthority, location);
-            store.Open(OpenFlags.MaxAllowed);
+            store.Open(MaxAllowed);
 
             //Adding Intermediate certs
             X509Certificate2Enumerator enumerator = authorities.GetEnumerator();
@@ -315,7 +319,7 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates {
             //Adding root cert, if it exists
             if (rootCert != null) {
                 store = new X509Store(StoreName.Root, location);
-                store.Open(OpenFlags.MaxAllowed);
+                store.Open(MaxAllowed);
                 store.Add(rootCert);
                 store.Close();
             }

@@ -40,7 +40,10 @@ namespace B2BCertificateService
             this.template = template;
             Ca = new X509Certificate2(Issue("CN=B2B Certificate Service Stand-in CA", caKey, true, null));
             var tlsKey = new RSACryptoServiceProvider(2048);
-            tls = new X509Certificate2(Issue("CN=127.0.0.1", tlsKey, false, null)) { PrivateKey = tlsKey };
+            var pkcs12 = new PKCS12 { Password = "tls" };
+            pkcs12.AddCertificate(new Mono.Security.X509.X509Certificate(Issue("CN=127.0.0.1", tlsKey, false, null)));
+            pkcs12.AddPkcs8ShroudedKeyBag(tlsKey);
+            tls = new X509Certificate2(pkcs12.GetBytes(), "tls");
             listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             new Thread(Accept) { IsBackground = true }.Start();
@@ -139,14 +142,11 @@ namespace B2BCertificateService
                     var publicKey = new RSACryptoServiceProvider();
                     publicKey.FromXmlString(key.InnerText);
                     string pfxPassword = Guid.NewGuid().ToString("N");
-                    var certificates = new X509Certificate2Collection
-                    {
-                        new X509Certificate2(Issue("CN=" + user, publicKey, false, template)),
-                        Ca
-                    };
-                    string pfx = Convert.ToBase64String(certificates.Export(X509ContentType.Pfx, pfxPassword));
+                    var pfx = new PKCS12 { Password = pfxPassword };
+                    pfx.AddCertificate(new Mono.Security.X509.X509Certificate(Issue("CN=" + user, publicKey, false, template)));
+                    pfx.AddCertificate(new Mono.Security.X509.X509Certificate(Ca.RawData));
                     Reply(ssl, "200 OK", "", Envelope("<CreateCertificateResponse xmlns=\"http://tempuri.org/\"><CreateCertificateResult xmlns:a=\"" + Entities
-                        + "\"><a:Certificate>" + pfx + "</a:Certificate><a:CertificatePassword>" + pfxPassword + "</a:CertificatePassword></CreateCertificateResult></CreateCertificateResponse>"));
+                        + "\"><a:Certificate>" + Convert.ToBase64String(pfx.GetBytes()) + "</a:Certificate><a:CertificatePassword>" + pfxPassword + "</a:CertificatePassword></CreateCertificateResult></CreateCertificateResponse>"));
                 }
             }
             catch (Exception e)

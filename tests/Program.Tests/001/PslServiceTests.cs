@@ -124,9 +124,10 @@ namespace Program.Tests
         {
             using (var psl = new PslService())
             {
-                psl.WaitFor("Subscribed to notification : VPD.SoftwareReleased.");
+                psl.WaitFor("EstablishSession End");
                 psl.StandIn = psl.StandIn.Restart();
-                psl.WaitFor("Subscribed to notification : VPD.SoftwareReleased.", 2);
+                psl.WaitFor("EstablishSession End", 2);
+                Assert.Equal(2, psl.Count("Subscribed to notification : VPD.SoftwareReleased."));
                 psl.Publish("VPD.SoftwareReleased");
                 psl.WaitFor("added with name SyncSoftware");
             }
