@@ -31,8 +31,17 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Host
 
             var section = (MessagingHostConfigurationSection)ConfigurationManager.GetSection("messagingHost");
             var config = new MessagingHostConfiguration();
-            foreach (var type in Assembly.LoadFrom(args[0]).GetTypes()
-                         .Where(t => typeof(IBootstrapper).IsAssignableFrom(t) && !t.IsAbstract))
+            Type[] types;
+            try
+            {
+                types = Assembly.LoadFrom(args[0]).GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                types = ex.Types; // the assembly's other types may need what the host can't load
+            }
+
+            foreach (var type in types.Where(t => typeof(IBootstrapper).IsAssignableFrom(t) && !t.IsAbstract))
             {
                 ((IBootstrapper)Activator.CreateInstance(type)).Bootstrap(config);
             }

@@ -35,7 +35,7 @@ namespace Examples
                     using (var form = new UserNamePasswordForm())
                     {
                         if (args.Length > 2)
-                            form.Shown += (s, e) => Type(form, args[1], args[2]);
+                            form.Shown += (s, e) => { Console.Error.WriteLine("DBG shown"); form.BeginInvoke((Action)(() => Type(form, args[1], args[2]))); };
                         DialogResult result = form.ShowDialog();
                         Console.WriteLine("DialogResult: " + result + ", UserName: " + form.UserName + ", Password: " + form.Password
                             + ", shown as: " + form.Controls.Find("txtPasswordRichTextBox", true)[0].Text + ", SecurePassword length: " + form.SecurePassword.Length);
@@ -87,8 +87,9 @@ namespace Examples
         {
             form.Controls.Find("txtUserNameTextBox", true)[0].Text = user;
             form.Controls.Find("txtPasswordRichTextBox", true)[0].Focus();
-            SendKeys.SendWait(password);
-            ((Button)form.Controls.Find("OKButton", true)[0]).PerformClick();
+            Console.Error.WriteLine("DBG typing " + form.ActiveControl?.Name); SendKeys.SendWait(password); Console.Error.WriteLine("DBG typed " + form.Password);
+            var t = new Timer { Interval = 500 }; t.Tick += (s, e) => { t.Stop(); Console.Error.WriteLine("DBG tick " + form.Password);
+            ((Button)form.Controls.Find("OKButton", true)[0]).PerformClick(); }; t.Start();
         }
 
         /// <summary>CreateCertificate for a new RSA key; the certificates of the .pfx the service returns.</summary>

@@ -96,9 +96,10 @@ namespace NotificationService
             {
                 var session = Find(sessionID.Session);
                 var until = DateTime.UtcNow + PollTime;
+                TimeSpan left;
                 _polls++;
-                while (session != null && session.Queue.Count == 0 && _sessions.ContainsValue(session) && DateTime.UtcNow < until)
-                    Monitor.Wait(_sessions, until - DateTime.UtcNow);
+                while (session != null && session.Queue.Count == 0 && _sessions.ContainsValue(session) && (left = until - DateTime.UtcNow) > TimeSpan.Zero)
+                    Monitor.Wait(_sessions, left);
                 _polls--;
                 Monitor.PulseAll(_sessions);
                 if (session == null || !_sessions.ContainsValue(session))

@@ -45,7 +45,7 @@ namespace SYMERIO.VELTADOR.NotificationHandler.Logic.AddInInfraStructure
                 aggregateCatalog.Catalogs.Add(new DirectoryCatalog(Addinpath));
 
                 //create the CompositionContainer with a Parts in above aggregateCatalog
-                this._container = new CompositionContainer(aggregateCatalog);
+                this._container = new CompositionContainer(aggregateCatalog, true);
 
                 try
                 {
