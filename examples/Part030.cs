@@ -35,7 +35,7 @@ namespace Examples
                     using (var form = new UserNamePasswordForm())
                     {
                         if (args.Length > 2)
-                            form.Shown += (s, e) => { Console.Error.WriteLine("DBG shown"); form.BeginInvoke((Action)(() => Type(form, args[1], args[2]))); };
+                            form.Shown += (s, e) => Type(form, args[1], args[2]);
                         DialogResult result = form.ShowDialog();
                         Console.WriteLine("DialogResult: " + result + ", UserName: " + form.UserName + ", Password: " + form.Password
                             + ", shown as: " + form.Controls.Find("txtPasswordRichTextBox", true)[0].Text + ", SecurePassword length: " + form.SecurePassword.Length);
@@ -82,14 +82,17 @@ namespace Examples
             return -1;
         }
 
-        /// <summary>Types the user name and the password into the dialog and presses OK.</summary>
+        /// <summary>Types the user name and the password into the dialog (WM_CHAR messages to the boxes: Mono's SendKeys
+        /// reaches no window under Xvfb) and presses OK.</summary>
         public static void Type(UserNamePasswordForm form, string user, string password)
         {
+            var wndProc = typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             form.Controls.Find("txtUserNameTextBox", true)[0].Text = user;
-            form.Controls.Find("txtPasswordRichTextBox", true)[0].Focus();
-            Console.Error.WriteLine("DBG typing " + form.ActiveControl?.Name); SendKeys.SendWait(password); Console.Error.WriteLine("DBG typed " + form.Password);
-            var t = new Timer { Interval = 500 }; t.Tick += (s, e) => { t.Stop(); Console.Error.WriteLine("DBG tick " + form.Password);
-            ((Button)form.Controls.Find("OKButton", true)[0]).PerformClick(); }; t.Start();
+            Control box = form.Controls.Find("txtPasswordRichTextBox", true)[0];
+            box.Focus();
+            foreach (char c in password)
+                wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x0102, (IntPtr)c, IntPtr.Zero) });
+            ((Button)form.Controls.Find("OKButton", true)[0]).PerformClick();
         }
 
         /// <summary>CreateCertificate for a new RSA key; the certificates of the .pfx the service returns.</summary>

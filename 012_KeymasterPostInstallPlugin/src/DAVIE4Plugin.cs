@@ -46,7 +46,7 @@ namespace KeymasterPostInstallPlugin
                 status.Succeeded = StartPsl();
 
                 ServiceController sc = new ServiceController(PslProcessName);
-                if (sc.Status != ServiceControllerStatus.Running)
+                if (Status(sc) != ServiceControllerStatus.Running)
                 {
                     status.Succeeded = false;
                 }
@@ -73,7 +73,7 @@ namespace KeymasterPostInstallPlugin
             try
             {
                 svc = new ServiceController(PslProcessName);
-                if (svc.Status != ServiceControllerStatus.Stopped)
+                if (Status(svc) != ServiceControllerStatus.Stopped)
                 {
                     var process = Process.GetProcessesByName(Davie4ProcessName);
                     if (process.Count() != 0)
@@ -106,8 +106,7 @@ namespace KeymasterPostInstallPlugin
                 }
 
                 //Prozess PSL (PslService) wird nun hochgefahren
-                svc.Start();
-                svc.WaitForStatus(ServiceControllerStatus.Running, timeout);
+                Start(svc, timeout);
                 svc.Dispose();
             }
             catch (Exception)
@@ -122,8 +121,7 @@ namespace KeymasterPostInstallPlugin
 
                         WaitForProcessToStop(PslProcessName, timeout);
 
-                        svc.Start();
-                        svc.WaitForStatus(ServiceControllerStatus.Running, timeout);
+                        Start(svc, timeout);
                         svc.Dispose();
                     }
                     catch (Exception ex)
@@ -136,6 +134,35 @@ namespace KeymasterPostInstallPlugin
                     success = false;
             }
             return success;
+        }
+
+        // Mono has no service control manager: off Windows the service is the process of its name, started
+        // as the command of that name found on PATH (the stand-in stubs/PSLService)
+        private static readonly bool OffWindows = Environment.OSVersion.Platform != PlatformID.Win32NT;
+
+        private ServiceControllerStatus Status(ServiceController svc)
+        {
+            if (!OffWindows)
+                return svc.Status;
+            return Process.GetProcessesByName(PslProcessName).Length != 0 ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped;
+        }
+
+        private void Start(ServiceController svc, TimeSpan timeout)
+        {
+            if (!OffWindows)
+            {
+                svc.Start();
+                svc.WaitForStatus(ServiceControllerStatus.Running, timeout);
+                return;
+            }
+            Process.Start(new ProcessStartInfo(PslProcessName) { UseShellExecute = false }).Dispose();
+            DateTime startTime = DateTime.Now;
+            while (Status(svc) != ServiceControllerStatus.Running)
+            {
+                if (DateTime.Now - startTime > timeout)
+                    throw new System.ServiceProcess.TimeoutException();
+                System.Threading.Thread.Sleep(10);
+            }
         }
 
         private static void WaitForProcessToStop(String processName, TimeSpan timeout)
