@@ -71,7 +71,7 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates {
 
         /// <summary>
         /// off Windows: the certificates whose V1 template extension (1.3.6.1.4.1.311.20.2) holds the name
-        /// or whose V2 template extension (1.3.6.1.4.1.311.21.7) starts with the oid, as FindByTemplateName does
+        /// or whose V2 template extension (1.3.6.1.4.1.311.21.7) names the oid, as FindByTemplateName does
         /// </summary>
         private static X509Certificate2Collection FindByTemplateName(X509Certificate2Collection certificates, string template) {
             X509Certificate2Collection found = new X509Certificate2Collection();
@@ -81,7 +81,10 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates {
                     if ((ext.Oid.Value == "1.3.6.1.4.1.311.20.2" && d.Length > 2 && d[0] == 0x1E
                             && string.Equals(System.Text.Encoding.BigEndianUnicode.GetString(d, 2, d[1]), template, StringComparison.OrdinalIgnoreCase))
                         || (ext.Oid.Value == "1.3.6.1.4.1.311.21.7" && d.Length > 4 && d[2] == 0x06 && DecodeOid(d, 4, d[3]) == template))
+                    {
                         found.Add(cert);
+                        break;
+                    }
                 }
             }
             return found;

@@ -6,15 +6,13 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
-using NotificationService;
-using SYMERIO.VELTADOR.NotificationService.Contracts;
 using Xunit;
 
 namespace Program.Tests
 {
     /// <summary>
     /// The PSL service start (001 with 034, 018 and the add-ins 009 and 023) run as its own process, from a copy of
-    /// its output whose App.config points at a NotificationService stand-in hosted here.
+    /// its output whose App.config points at a NotificationService stand-in run as another process.
     /// </summary>
     public class PslServiceTests
     {
@@ -29,19 +27,20 @@ namespace Program.Tests
 
         private sealed class PslService : IDisposable
         {
-            public readonly string Address = "http://127.0.0.1:" + FreePort() + "/NotificationService";
-            public NotificationServiceStandIn StandIn;
+            private readonly string mAddress = "http://127.0.0.1:" + FreePort() + "/NotificationService";
             private readonly string mDir = Path.Combine(Path.GetTempPath(), "psl-" + Guid.NewGuid().ToString("N"));
+            private readonly string mStandInExe;
             private readonly StringBuilder mLog = new StringBuilder();
             private readonly Process mProcess;
+            private Process mStandIn;
 
             public PslService()
             {
-                StandIn = NotificationServiceStandIn.Start(Address);
                 var root = AppDomain.CurrentDomain.BaseDirectory;
                 var configuration = new DirectoryInfo(root).Parent.Name;
                 while (!Directory.Exists(Path.Combine(root, "MISATIX.EVDATRA.PSL.Service")))
                     root = Path.GetDirectoryName(root.TrimEnd('/'));
+                mStandInExe = Path.Combine(root, "stubs", "NotificationService", "bin", configuration, "net48", "NotificationService.exe");
                 var bin = Path.Combine(root, "MISATIX.EVDATRA.PSL.Service", "bin", configuration, "net48");
                 foreach (var file in Directory.GetFiles(bin, "*", SearchOption.AllDirectories))
                 {
@@ -50,11 +49,32 @@ namespace Program.Tests
                     File.Copy(file, copy);
                 }
                 var config = Path.Combine(mDir, "MISATIX.EVDATRA.PSL.Service.exe.config");
-                File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:8734/NotificationService", Address));
-                mProcess = Process.Start(new ProcessStartInfo("mono", "MISATIX.EVDATRA.PSL.Service.exe")
+                File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:8734/NotificationService", mAddress));
+                StartStandIn();
+                mProcess = Mono(Path.Combine(mDir, "MISATIX.EVDATRA.PSL.Service.exe"), "");
+            }
+
+            private Process Mono(string exe, string args)
+            {
+                var process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + args)
                     { WorkingDirectory = mDir, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
-                mProcess.OutputDataReceived += (s, e) => { lock (mLog) mLog.AppendLine(e.Data); };
-                mProcess.BeginOutputReadLine();
+                process.OutputDataReceived += (s, e) => { lock (mLog) mLog.AppendLine(e.Data); };
+                process.BeginOutputReadLine();
+                return process;
+            }
+
+            /// <summary>The NotificationService stand-in as its own process (stdin: publish &lt;id&gt;), so it can be killed.</summary>
+            public void StartStandIn()
+            {
+                var started = Count("stand-in listening on");
+                mStandIn = Mono(mStandInExe, mAddress);
+                WaitFor("stand-in listening on", started + 1);
+            }
+
+            public void KillStandIn()
+            {
+                mStandIn.Kill();
+                mStandIn.WaitForExit();
             }
 
             public int Count(string text)
@@ -74,7 +94,7 @@ namespace Program.Tests
 
             public void Publish(string id)
             {
-                StandIn.PublishMessage(new PublishMessageRequest { Message = new Message { Identifier = id, Payload = new byte[0] } });
+                mStandIn.StandardInput.WriteLine("publish " + id);
             }
 
             public int Stop()
@@ -86,9 +106,9 @@ namespace Program.Tests
 
             public void Dispose()
             {
-                if (!mProcess.HasExited)
-                    mProcess.Kill();
-                StandIn.Stop();
+                foreach (var process in new[] { mProcess, mStandIn })
+                    if (!process.HasExited)
+                        process.Kill();
                 Directory.Delete(mDir, true);
             }
         }
@@ -120,12 +140,13 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void Start_ReconnectsWhenTheServiceComesBack()
+        public void Start_ReconnectsWhenTheServiceIsKilledAndComesBack()
         {
             using (var psl = new PslService())
             {
                 psl.WaitFor("EstablishSession End");
-                psl.StandIn = psl.StandIn.Restart();
+                psl.KillStandIn();
+                psl.StartStandIn();
                 psl.WaitFor("EstablishSession End", 2);
                 Assert.Equal(2, psl.Count("Subscribed to notification : VPD.SoftwareReleased."));
                 psl.Publish("VPD.SoftwareReleased");

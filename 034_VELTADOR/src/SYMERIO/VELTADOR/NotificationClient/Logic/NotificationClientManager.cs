@@ -486,6 +486,15 @@ namespace SYMERIO.VELTADOR.NotificationClient.Logic
                                  string.Format("{0} Failed; Reason: {1}", System.Reflection.MethodBase.GetCurrentMethod().Name, e.GetType().Name + " " + e.Message));
                             waitFlag = true;
                         }
+                        catch (System.Net.WebException e) when (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                        {
+                            // off Windows (Mono) a connection the service broke off arrives unwrapped, not as CommunicationException
+                            Log.Current.WriteLog(
+                                TraceEventType.Critical,
+                                eventID,
+                                 string.Format("{0} Failed; Reason: {1}", System.Reflection.MethodBase.GetCurrentMethod().Name, e.GetType().Name + " " + e.Message));
+                            waitFlag = true;
+                        }
                         catch (TimeoutException e)
                         {
                             timeoutCount++;
