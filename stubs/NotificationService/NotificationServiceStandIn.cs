@@ -36,7 +36,7 @@ namespace NotificationService
             var service = new NotificationServiceStandIn { _address = address };
             service._host = new ServiceHost(service);
             service._host.AddServiceEndpoint(typeof(INotificationService), new BasicHttpBinding(), address);
-            service._host.Open();
+            Task.Factory.StartNew(() => service._host.Open(), TaskCreationOptions.LongRunning).Wait(); // not on the calling thread: Mono's ServiceHost.Open leaves an ambient transaction scope on the thread that opens it
             return service;
         }
 

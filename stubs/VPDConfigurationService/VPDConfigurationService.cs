@@ -30,7 +30,7 @@ namespace VPDConfigurationServiceStandIn
         {
             var host = new ServiceHost(new VPDConfigurationService(file), new Uri(address));
             host.AddServiceEndpoint(typeof(IVPDConfigurationService), new BasicHttpBinding(), "");
-            host.Open();
+            Task.Factory.StartNew(() => host.Open(), TaskCreationOptions.LongRunning).Wait(); // not on the calling thread: Mono's ServiceHost.Open leaves an ambient transaction scope on the thread that opens it
             return host;
         }
 

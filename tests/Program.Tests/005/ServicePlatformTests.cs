@@ -64,10 +64,10 @@ namespace Program.Tests
         {
             _host = new PlatformServiceHost(typeof(Test005Service), new[] { _address.Uri });
             _host.AddServiceEndpoint(typeof(ITest005), _binding, "");
-            _host.Open();
+            System.Threading.Tasks.Task.Factory.StartNew(() => _host.Open(), System.Threading.Tasks.TaskCreationOptions.LongRunning).Wait(); // not on the calling thread: Mono's ServiceHost.Open leaves an ambient transaction scope on the thread that opens it
             _replyHost = new ServiceHost(typeof(Test005Reply), _reply.ReplyAddress);
             _replyHost.AddServiceEndpoint(typeof(ITest005Reply), _binding, "");
-            _replyHost.Open();
+            System.Threading.Tasks.Task.Factory.StartNew(() => _replyHost.Open(), System.Threading.Tasks.TaskCreationOptions.LongRunning).Wait();
         }
 
         public void Dispose()

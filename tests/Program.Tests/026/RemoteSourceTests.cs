@@ -24,7 +24,7 @@ namespace Program.Tests
                 host.AddServiceEndpoint(typeof(ISourceProviderService), new BasicHttpBinding(), "http://127.0.0.1:18733/ReplicationSource");
                 try
                 {
-                    Task.Run(() => host.Open()).Wait(); // not on this thread: Mono leaves an ambient transaction there that would lock SQLite
+                    Task.Factory.StartNew(() => host.Open(), TaskCreationOptions.LongRunning).Wait(); // not on this thread: Mono leaves an ambient transaction there that would lock SQLite
                 }
                 catch (AggregateException) when (tries < 70)
                 {
