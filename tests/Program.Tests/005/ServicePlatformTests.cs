@@ -100,20 +100,22 @@ namespace Program.Tests
         public void FailingOperation_IsLoggedWithTrackingHeader_FaultCarriesTrackingId_FaultExceptionIsNotLogged()
         {
             var log = new StringWriter();
+            var sync = TextWriter.Synchronized(log); // written by the service's threads while the test reads it
+            Func<string> text = () => { lock (sync) return log.ToString(); };
             var source = (TraceSource)typeof(PlatformServiceHost).Assembly.GetType("ServicePlatform.Channels.DefaultUnhandledExceptionLogger")
                 .GetField("Source", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             source.Switch.Level = SourceLevels.All;
-            source.Listeners.Add(new TextWriterTraceListener(log));
+            source.Listeners.Add(new TextWriterTraceListener(sync));
 
             var fault = Assert.ThrowsAny<FaultException>(() => Client().Fail("boom"));
             var trackingId = fault.Message.Substring(fault.Message.IndexOf("(Tracking ID = ") + 15, 36);
             Assert.ThrowsAny<FaultException>(() => Client().Refuse("refused"));
             Assert.ThrowsAny<FaultException>(() => Client().Fail("last"));
-            for (var i = 0; i < 50 && !log.ToString().Contains("Message = last"); i++) System.Threading.Thread.Sleep(100); // logged after the reply
-            Assert.Contains("Message = boom", log.ToString());
-            Assert.Contains("TrackingId = " + trackingId, log.ToString());
-            Assert.Contains("ClientName = Program.Tests 005", log.ToString());
-            Assert.DoesNotContain("refused", log.ToString());
+            for (var i = 0; i < 50 && !text().Contains("Message = last"); i++) System.Threading.Thread.Sleep(100); // logged after the reply
+            Assert.Contains("Message = boom", text());
+            Assert.Contains("TrackingId = " + trackingId, text());
+            Assert.Contains("ClientName = Program.Tests 005", text());
+            Assert.DoesNotContain("refused", text());
         }
 
         [Fact]
