@@ -14,7 +14,7 @@ namespace Examples
         private static int Main(string[] args)
         {
             var parts = typeof(Program).Assembly.GetTypes()
-                .Where(t => t.Namespace == "Examples" && t.Name.StartsWith("Part"))
+                .Where(t => t.Namespace == "Examples" && t.Name.StartsWith("Part") && t.GetMethod("Run", BindingFlags.Public | BindingFlags.Static) != null)
                 .ToDictionary(t => t.Name.Substring(4), StringComparer.OrdinalIgnoreCase);
             if (args.Length == 0 || !parts.ContainsKey(args[0]))
             {
