@@ -39,7 +39,11 @@ namespace B2BCertificateService
             this.password = password;
             this.template = template;
             Ca = new X509Certificate2(Issue("CN=B2B Certificate Service Stand-in CA", caKey, true, null));
-            var tlsKey = new RSACryptoServiceProvider(2048);
+            // Mono's TLS (btls) loses a private key whose parameters start with a zero byte (about one key in 50): draw again
+            RSACryptoServiceProvider tlsKey;
+            do
+                tlsKey = new RSACryptoServiceProvider(2048);
+            while (Array.Exists(Parameters(tlsKey.ExportParameters(true)), value => value[0] == 0));
             var pkcs12 = new PKCS12 { Password = "tls" };
             pkcs12.AddCertificate(new Mono.Security.X509.X509Certificate(Issue("CN=127.0.0.1", tlsKey, false, null)));
             pkcs12.AddPkcs8ShroudedKeyBag(tlsKey);
@@ -47,6 +51,11 @@ namespace B2BCertificateService
             listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             new Thread(Accept) { IsBackground = true }.Start();
+        }
+
+        private static byte[][] Parameters(RSAParameters key)
+        {
+            return new[] { key.Modulus, key.D, key.P, key.Q, key.DP, key.DQ, key.InverseQ };
         }
 
         public static void Main(string[] args)
