@@ -43,8 +43,9 @@ namespace Examples
             File.Copy(Path.Combine(data, "scopes.xml"), Path.Combine(Root, "scopes.xml"), true);
         }
 
-        /// <summary>Replicates from the given source to a file destination, as the args say.</summary>
-        public static int Replicate(ISourceProvider source, string destinationRoot, string[] args)
+        /// <summary>Replicates from the given source to a file destination, as the args say, through the
+        /// destination's own intermediate store under /tmp/replication.</summary>
+        public static int Replicate(ISourceProvider source, string destinationRoot, string[] args, string intermediate = "intermediate.db")
         {
             var numbers = args.Where(a => !a.Contains("=") && !a.StartsWith("--")).Select(int.Parse).ToArray();
             var filter = new FilterData
@@ -59,7 +60,7 @@ namespace Examples
             destination.Register(new FileDestinationSettings { RootPath = destinationRoot, ScopeStatusFile = destinationRoot + ".status.xml" });
             Directory.CreateDirectory(destinationRoot);
 
-            var connection = new SQLiteConnection("Data Source=" + Path.Combine(Root, "intermediate.db"));
+            var connection = new SQLiteConnection("Data Source=" + Path.Combine(Root, intermediate));
             connection.Open();
             using (var schema = new SQLiteCommand(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "SQLite.sql")), connection))
                 schema.ExecuteNonQuery();

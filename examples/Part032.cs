@@ -12,7 +12,7 @@ namespace Examples
     /// wizard and the dialog wait for the user.
     ///   032 wizard [next|back|cancel|finish|agree ...]  a WizardForm: welcome, two interior pages (the first stays until
     ///                                                  "I agree" is ticked), completion; prints the page changes
-    ///   032 folder [path] [ok|cancel]                  FolderBrowserDialogEx, prints the result and SelectedPath
+    ///   032 folder [path] [ok|cancel] [SpecialFolder]  FolderBrowserDialogEx (root folder), prints the result and SelectedPath
     ///   032 tree [SpecialFolder] [child to expand]     FolderTreeView lists the root's folders, expands one lazily
     ///   032 controls                                   TreeViewEx, ListViewEx, RichTextBoxEx, ButtonEx, the enum converter
     /// </summary>
@@ -64,6 +64,10 @@ namespace Examples
         {
             using (FolderBrowserDialogEx dialog = new FolderBrowserDialogEx { Description = "Pick a folder", SelectedPath = steps.Length > 0 ? steps[0] : "" })
             {
+                if (steps.Length > 2)
+                {
+                    dialog.RootFolder = (SpecialFolder)Enum.Parse(typeof(SpecialFolder), steps[2]);
+                }
                 if (steps.Length > 1)
                 {
                     Timer timer = new Timer { Interval = 1000 };

@@ -946,8 +946,9 @@ namespace MISATIX.VELTADOR.Security
 
         #region *** Asymmetric encryptzion ***
 
-        // The cipher text as a string: Encoding.Default (ANSI) keeps every byte on Windows; Mono's (UTF-8) does not.
-        private static Encoding CipherEncoding
+        // Encoding.Default (ANSI) is one byte a character on Windows; Mono's (UTF-8) garbles the cipher text and
+        // lengthens a plain-text chunk past RSA's limit.
+        private static Encoding DefaultEncoding
         {
             get { return Environment.OSVersion.Platform != PlatformID.Win32NT ? Encoding.GetEncoding(28591) : Encoding.Default; }
         }
@@ -986,7 +987,7 @@ namespace MISATIX.VELTADOR.Security
                     _str = plainText.Substring(i * CHUNK_SIZE, _length);
 
                     //encrypt and append to string
-                    _encryptedText.Append(CipherEncoding.GetString(rsaKey.Encrypt(Encoding.Default.GetBytes(_str), true)));
+                    _encryptedText.Append(DefaultEncoding.GetString(rsaKey.Encrypt(DefaultEncoding.GetBytes(_str), true)));
 
                 }
 
@@ -1030,7 +1031,7 @@ namespace MISATIX.VELTADOR.Security
                 {
                     //decrypt and append to StringBuilder
                     _str = encryptedText.Substring(i * ENCRYPTED_SIZE, ENCRYPTED_SIZE);
-                    _plainText.Append(Encoding.Default.GetString(rsaKey.Decrypt(CipherEncoding.GetBytes(_str), true)));
+                    _plainText.Append(DefaultEncoding.GetString(rsaKey.Decrypt(DefaultEncoding.GetBytes(_str), true)));
 
                 }
 

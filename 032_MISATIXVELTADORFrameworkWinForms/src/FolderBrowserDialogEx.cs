@@ -258,7 +258,15 @@ namespace MISATIX.VELTADOR.Framework.WinForms
                 // No SHBrowseForFolder off Windows: Mono's own folder dialog, rooted at the same special folder.
                 using (FolderBrowserDialog dialog = new FolderBrowserDialog())
                 {
-                    dialog.RootFolder = (Environment.SpecialFolder)this.rootFolder;
+                    try
+                    {
+                        dialog.RootFolder = (Environment.SpecialFolder)this.rootFolder;
+                    }
+                    catch (InvalidEnumArgumentException)
+                    {
+                        // A folder Mono doesn't know: the Desktop, as SHGetSpecialFolderLocation's fall-back below.
+                        dialog.RootFolder = Environment.SpecialFolder.Desktop;
+                    }
                     dialog.Description = this.descriptionText;
                     dialog.ShowNewFolderButton = this.showNewFolderButton;
                     dialog.SelectedPath = this.selectedPath;

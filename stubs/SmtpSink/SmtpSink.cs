@@ -1,5 +1,5 @@
 // A stand-in for an SMTP server (the mail server the notification code sends to): it accepts SMTP on 127.0.0.1
-// and stores each received mail as <n>.eml in a folder. Run: SmtpSink.exe <port> <folder>, or new SmtpSink(port, folder).
+// and stores each received mail as <n>.eml in a folder, numbered on from the mails already there. Run: SmtpSink.exe <port> <folder>, or new SmtpSink(port, folder).
 using System;
 using System.IO;
 using System.Net;
@@ -17,6 +17,7 @@ public sealed class SmtpSink : IDisposable
     {
         mFolder = folder;
         Directory.CreateDirectory(folder);
+        mCount = Directory.GetFiles(folder, "*.eml").Length;
         mListener = new TcpListener(IPAddress.Loopback, port);
         mListener.Start();
         new Thread(Accept) { IsBackground = true }.Start();

@@ -139,7 +139,7 @@ namespace USAgent
                 using (RegistryKey key = Open(productCode).OpenSubKey("Consumed"))
                     consumed = key?.GetSubKeyNames() ?? new string[0];
                 notifications.AddRange(server.Root.Elements("notification").Select(e => new Notification(e))
-                    .Where(n => n.GetProperty(NotificationProperty.NP_PRODUCT_CODE) == productCode && !consumed.Contains(n.GetProperty(NotificationProperty.NP_ID))));
+                    .Where(n => n.GetProperty(NotificationProperty.NP_PRODUCT_CODE) == productCode && !consumed.Contains(n.GetProperty(NotificationProperty.NP_ID), StringComparer.OrdinalIgnoreCase)));
             }
             return new Collection(notifications);
         }

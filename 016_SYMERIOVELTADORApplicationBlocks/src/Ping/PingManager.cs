@@ -17,6 +17,8 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
         private string mApplicationName;
         private bool mLogExceptions = false;
         private IMessageFormatter mFormatter;
+        private Thread mReceiver;
+        private volatile bool mDisposed;
 
         private static object mLock = new object();
 
@@ -157,7 +159,7 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
                     new ReceiveCompletedEventHandler(mReceiveQueue_ReceiveCompleted);
                 // start to receive messages
                 if (Environment.OSVersion.Platform != PlatformID.Win32NT)
-                    new Thread(ReceiveOffWindows) { IsBackground = true }.Start(mReceiveQueue);
+                    (mReceiver = new Thread(ReceiveOffWindows) { IsBackground = true }).Start(mReceiveQueue);
                 else
                     mReceiveQueue.BeginReceive();
 
@@ -401,16 +403,18 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
 
         /// <summary>
         /// Off Windows, Mono's MessageQueue never raises ReceiveCompleted and cannot cancel a pending
-        /// BeginReceive: receive on a background thread until the queue is cleared or replaced.
+        /// BeginReceive: receive on a background thread until the queue is cleared, replaced or disposed
+        /// (the first receive makes the broker declare the queue, which Dispose purges).
         /// </summary>
         private void ReceiveOffWindows(object queue)
         {
-            while (mReceiveQueue == queue)
+            do
             {
                 var message = ((MessageQueue)queue).TryReceive(TimeSpan.FromSeconds(1), MessageQueueTransactionType.None);
                 if (message != null)
                     ProcessReceivedMessage(() => message);
             }
+            while (mReceiveQueue == queue && !mDisposed);
         }
 
         private void ProcessReceivedMessage(Func<Message> receivedMessage)
@@ -484,6 +488,8 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
         {
             if (mReceiveQueue != null)
             {
+                mDisposed = true;
+                mReceiver?.Join();
                 mReceiveQueue.Purge();
                 mReceiveQueue.ReceiveCompleted -= new ReceiveCompletedEventHandler(mReceiveQueue_ReceiveCompleted);
                 mReceiveQueue.Dispose();

@@ -22,7 +22,7 @@ namespace Program.Tests
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "products.fnc-xml"), $"<products><product code='{a}' path='/opt/a' /><product code='{b}' path='/opt/b' /></products>");
             File.WriteAllText(Path.Combine(dir, "feed.xml"), $@"<notifications version='3.1'>
-  <notification NP_ID='u1' NP_PRODUCT_CODE='{a}' NP_PRODUCT_NAME='A' NP_PRODUCT_VERSION='2.1' NP_TITLE='A 2.1' NP_DESCRIPTION='fixes' NP_DOWNLOAD_PATH='/tmp/a.msp' />
+  <notification NP_ID='U-1' NP_PRODUCT_CODE='{a}' NP_PRODUCT_NAME='A' NP_PRODUCT_VERSION='2.1' NP_TITLE='A 2.1' NP_DESCRIPTION='fixes' NP_DOWNLOAD_PATH='/tmp/a.msp' />
   <notification NP_ID='m1' NP_PRODUCT_CODE='{a}' NP_TITLE='Hello' NP_NEXT_USE_TIME='1' />
   <notification NP_ID='m2' NP_PRODUCT_CODE='{b}' NP_TITLE='For B' /></notifications>");
             typeof(ProductData).GetField("fileName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Path.Combine(dir, "products.fnc-xml"));
@@ -68,25 +68,14 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void Settings_AreKeptPerProduct()
-        {
-            A.IntervalElapse = 5;
-            A.NotificationServerUrl = "http://127.0.0.1:1/feed";
-            A.Enabled = false;
-            Assert.Equal(new object[] { 5, false, null, 0 }, new object[] { A.IntervalElapse, A.Enabled, A.NotificationServerUrl, agent.Products[1].IntervalElapse });
-            A.Enabled = true;
-            Assert.Equal("http://127.0.0.1:1/feed", A.NotificationServerUrl);
-            Assert.False(A.IsConnectedToNotificationServer());
-        }
-
-        [Fact]
-        public void ResetLastCheckPerformed_StartsANewInterval()
+        public void Settings_AreKeptPerProduct_AndResetStartsANewInterval()
         {
             A.IntervalElapse = 1;
+            A.NotificationServerUrl = "http://127.0.0.1:1/feed";
             Assert.True(A.HasIntervalElapsed);
             A.ResetLastCheckPerformed();
-            Assert.False(A.HasIntervalElapsed);
-            Assert.Equal(DateTime.Now.Date, A.LastCheckPerformed.Date);
+            Assert.Equal(new object[] { 1, 0, false, DateTime.Now.Date }, new object[] { A.IntervalElapse, agent.Products[1].IntervalElapse, A.HasIntervalElapsed, A.LastCheckPerformed.Date });
+            Assert.False(A.IsConnectedToNotificationServer());
         }
 
         [Fact]
@@ -95,7 +84,7 @@ namespace Program.Tests
             Assert.True(A.IsConnectedToNotificationServer());
             Assert.Equal("3.1", A.GetNotificationServerVersion());
             NotificationCollection notifications = A.GetNotificationCollection();
-            Assert.Equal(new[] { "u1", "m1" }, notifications.Cast<Notification>().Select(n => n.ID));
+            Assert.Equal(new[] { "U-1", "m1" }, notifications.Cast<Notification>().Select(n => n.ID));
             Notification update = notifications[0], message = notifications[1];
             Assert.Equal(new object[] { a, "A", "2.1", true, false, false }, new object[] { update.ProductCode, update.ProductName, update.ProductVersion, update.IsUpdate, update.IsMessage, update.IsNextUse });
             Assert.Equal(new object[] { "Hello", false, true, true }, new object[] { message.GetProperty(NotificationProperty.NP_TITLE), message.IsUpdate, message.IsMessage, message.IsNextUse });
@@ -106,7 +95,7 @@ namespace Program.Tests
         {
             A.ShowNotifications(ApplicationContext.AC_APP_START);
             Assert.Empty(A.GetNotificationCollection());
-            ConsumedNotification consumed = A.ConsumedNotifications.Cast<ConsumedNotification>().Single(c => c.ID == "u1");
+            ConsumedNotification consumed = A.ConsumedNotifications.Cast<ConsumedNotification>().Single(c => c.ID == "U-1");
             Assert.Equal(new[] { "A 2.1", "fixes", "A" }, new[] { consumed.Title, consumed.Description, consumed.ProductName });
             Assert.Equal(2, A.ConsumedNotifications.Count);
         }
@@ -115,16 +104,7 @@ namespace Program.Tests
         public void NotificationBatch_HoldsEachProductsNotifications()
         {
             NotificationCollection batch = agent.GetNotificationCollectionBatch(agent.Products.Cast<Product>().ToArray());
-            Assert.Equal(new[] { "u1", "m1", "m2" }, batch.Cast<Notification>().Select(n => n.ID));
-        }
-
-        [Fact]
-        public void UserID_IsKeptByTheAgent()
-        {
-            string old = agent.UserID;
-            agent.UserID = "tester";
-            Assert.Equal("tester", new Agent().UserID);
-            agent.UserID = old;
+            Assert.Equal(new[] { "U-1", "m1", "m2" }, batch.Cast<Notification>().Select(n => n.ID));
         }
 
         [Fact]

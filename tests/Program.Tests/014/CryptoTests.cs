@@ -67,7 +67,7 @@ namespace Program.Tests
         public void AsymStringsRoundTrip()
         {
             MakeKeys();
-            var text = new string('x', 100) + " two chunks";
+            var text = new string('ä', 100) + " two chunks";
             Assert.Equal(text, Crypto.DecryptStringAsym(Crypto.EncryptStringAsym(text)));
         }
     }

@@ -94,18 +94,16 @@ namespace Program.Tests
         }
 
         [Theory]
-        [InlineData(true, PingResult.Succeeded)]
-        [InlineData(false, PingResult.TimedOut)]
-        public void PingManager_PingsOtherApplication(bool otherRunning, PingResult expected)
+        [InlineData(false, PingResult.Succeeded)]
+        [InlineData(true, PingResult.TimedOut)]
+        public void PingManager_PingsOtherApplication_UntilItIsDisposed(bool otherDisposed, PingResult expected)
         {
             string queueA = NewQueue(), queueB = NewQueue();
-            PingManager b = null;
-            if (otherRunning)
-            {
-                b = PingManager.Instance;
-                b.Initialize(queueB, true, "B", false);
-                PingManager.Instance = null;
-            }
+            PingManager b = PingManager.Instance;
+            b.Initialize(queueB, true, "B", false);
+            PingManager.Instance = null;
+            if (otherDisposed)
+                b.Dispose();
             var a = PingManager.Instance;
             var results = new BlockingCollection<PingResult>();
             a.PingResultEvent += (app, r) => results.Add(r);
@@ -119,7 +117,7 @@ namespace Program.Tests
             finally
             {
                 a.Clear();
-                b?.Clear();
+                b.Clear();
             }
         }
 

@@ -13,7 +13,7 @@ namespace Program.Tests
     /// <summary>
     /// InstallerPreconditionsChecker.exe run as a process: the registry seeded as on Windows 10 with .NET 4.8, the cmd
     /// stand-in first on PATH, the health API stand-in on a free port. Mono reads user-scoped settings only from the
-    /// user's user.config, so the settings go there (XDG_DATA_HOME of the run).
+    /// user's user.config, so the run's settings (examples/data/024/user.config) go there (XDG_DATA_HOME of the run).
     /// </summary>
     [Collection("issue2")]
     public class InstallerPreconditionsCheckerTests
@@ -54,7 +54,7 @@ namespace Program.Tests
                 ["urlHealthCheckApiEU"] = "http://127.0.0.1:" + healthPort + "/api/health/eu" })
                 settings += "<setting name=\"" + s.Key + "\" serializeAs=\"" + (s.Key == "PortNumbers" ? "Xml" : "String") + "\"><value>" + s.Value + "</value></setting>";
             Write(Path.Combine(dir, "data", "InstallerPreconditionsChecker", "InstallerPreconditionsChecker.exe_Url_" + hash, "user.config"),
-                File.ReadAllText(Path.Combine(Issue2Run.Bin, "InstallerPreconditionsChecker.exe.config"))
+                File.ReadAllText(Path.Combine(Issue2Run.Bin, "data", "024", "user.config"))
                     .Replace("</InstallerPreconditionsChecker.Properties.Settings>", settings + "</InstallerPreconditionsChecker.Properties.Settings>"));
             return new Dictionary<string, string>
             {

@@ -122,7 +122,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void FolderBrowserDialogEx_ReturnsOkAndTheSelectedPath()
+        public void FolderBrowserDialogEx_ReturnsOkAndTheSelectedPath_UnderAFolderMonoDoesNotKnow()
         {
             string dir = Path.GetTempPath().TrimEnd('/');
             var timer = new Timer { Interval = 300 };
@@ -136,7 +136,7 @@ namespace Program.Tests
                 }
             };
             timer.Start();
-            using (var browser = new FolderBrowserDialogEx { SelectedPath = dir })
+            using (var browser = new FolderBrowserDialogEx { RootFolder = SpecialFolder.Printers, SelectedPath = dir })
             {
                 Assert.Equal(DialogResult.OK, browser.ShowDialog());
                 Assert.Equal(dir, browser.SelectedPath);
