@@ -268,7 +268,7 @@ namespace OfflineBridge
                 SetConfiguration(BridgeParameters.LoggingParam, loggingUtil);
                 _loggingUtil = loggingUtil;
             }
-            else if (_parameters [BridgeParameters.LoggingParam] != _loggingUtil)
+            else
             {
                 var loggingUtil = new LoggingUtil(true, true);
                 SetConfiguration(BridgeParameters.LoggingParam, loggingUtil);

@@ -1,5 +1,5 @@
 // Console start of the NotificationService stand-in (see NotificationServiceStandIn.cs).
-//   NotificationService.exe [address]                    hosts it; stdin commands: publish|broadcast <id> [text], restart, quit
+//   NotificationService.exe [address]                    hosts it; stdin commands: publish <id> [text], restart, quit
 //   NotificationService.exe publish <address> <id> [text] publishes a message to a running stand-in (PublishMessage)
 using System;
 using System.ServiceModel;
@@ -31,8 +31,6 @@ namespace NotificationService
                 var words = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length >= 2 && words[0] == "publish")
                     service.PublishMessage(new PublishMessageRequest { Message = NewMessage(words, 1) });
-                else if (words.Length >= 2 && words[0] == "broadcast")
-                    service.BroadcastMessage(new BroadcastMessageRequest { Message = NewMessage(words, 1) });
                 else if (words.Length == 1 && words[0] == "restart")
                     service = service.Restart();
                 else

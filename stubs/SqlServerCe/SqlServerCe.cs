@@ -10,11 +10,7 @@ namespace System.Data.SqlServerCe
 {
     public enum ResultSetOptions
     {
-        None = 0,
-        Updatable = 1,
-        Scrollable = 2,
-        Sensitive = 4,
-        Insensitive = 8
+        Updatable = 1
     }
 
     public class SqlCeConnection : DbConnection

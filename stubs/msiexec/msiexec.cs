@@ -2,8 +2,9 @@
 // msiexec /i <package> [PROPERTY=value ...]      installs a package
 // msiexec /update <patch> [PROPERTY=value ...]   applies a patch
 // Here a package or patch is a zip archive: its files are extracted (overwriting) into TARGETDIR (default: the
-// current folder). Exit codes are msiexec's: 0 success, 1619 package can't be opened, 1620 package invalid,
-// 1639 invalid command line.
+// current folder). It returns msiexec's exit codes: 0 success, 1619 package can't be opened, 1620 package invalid,
+// 1639 invalid command line; but an exit status here holds 8 bits, so the caller sees 83, 84 and 103 (1619/1620/1639
+// mod 256), and those land in the .pdc.
 using System;
 using System.IO;
 using System.IO.Compression;

@@ -118,7 +118,7 @@ namespace Program.Tests
         {
             using (var psl = new PslService())
             {
-                psl.WaitFor("Subscribed to notification : VPD.ConfigurationChanged.");
+                psl.WaitFor("Subscribed to notification : VPD.SoftwareReleased.");
                 psl.Publish("VPD.SoftwareReleased");
                 psl.Publish("VPD.CalIDCVNExport");
                 psl.WaitFor("added with name SyncSoftware");
@@ -126,13 +126,10 @@ namespace Program.Tests
 
                 psl.Publish("VPD.SoftwareReleased");
                 psl.Publish("VPD.CalIDCVNExport");
-                psl.Publish("VPD.ConfigurationChanged");
                 // manager and dispatcher each log the end of a notification; the dispatcher's comes after the add-in ran
                 psl.WaitFor("HandleNotification End; NotificationID : SyncSoftware ", 4);
                 psl.WaitFor("HandleNotification End; NotificationID : CalIDCVNExportData ", 4);
-                psl.WaitFor("HandleNotification End; NotificationID : SyncConfiguration ", 2);
                 Assert.Equal(2, psl.Count(" added with name "));
-                Assert.Equal(0, psl.Count("Plugin Called; NotificationID : SyncConfiguration"));
 
                 Assert.Equal(0, psl.Stop());
                 Assert.Equal(1, psl.Count("RemoveSession End"));

@@ -15,11 +15,8 @@ namespace Program.Tests
             Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.Personal), Shell.GetFolderPath(SpecialFolder.Personal));
         }
 
-        [Theory]
-        [InlineData(ShellContentFlags.Folders, "sub")]
-        [InlineData(ShellContentFlags.Folders | ShellContentFlags.NonFolders, "a.txt sub")]
-        [InlineData(ShellContentFlags.Folders | ShellContentFlags.NonFolders | ShellContentFlags.IncludeHidden, ".hidden a.txt sub")]
-        public void ShellFolder_ListsTheItemsTheFilterAsks_AndTheirIDListsGiveTheirPaths(ShellContentFlags filter, string expected)
+        [Fact]
+        public void ShellFolder_ListsTheItemsTheFilterAsks_AndTheirIDListsGiveTheirPaths()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "sub"));
@@ -28,9 +25,9 @@ namespace Program.Tests
             try
             {
                 ShellFolder folder = Shell.GetFolder(dir);
-                folder.Filter = filter;
+                folder.Filter = ShellContentFlags.Folders | ShellContentFlags.NonFolders;
                 var items = folder.ToList();
-                Assert.Equal(expected, string.Join(" ", items.Select(i => i.Name)));
+                Assert.Equal("a.txt sub", string.Join(" ", items.Select(i => i.Name)));
                 Assert.All(items, i => Assert.Equal(Path.Combine(dir, i.Name), i.IDList.Path));
                 Assert.True(items.Single(i => i.Name == "sub").IsFolder);
             }

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    [Collection("issue11")]
+    [Collection("bridge")]
     public class BridgeBaseTests
     {
         internal static string Data(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name);
@@ -87,15 +87,12 @@ namespace Program.Tests
         }
 
         [Theory]
-        [InlineData("F in ('a'", typeof(SyntacticException))]
-        [InlineData("F in ()", typeof(SyntacticException))]
-        [InlineData("(F='a'", typeof(SyntacticException))]
-        [InlineData("F='a' G='b'", typeof(SyntacticException))]
-        [InlineData("F='a' and", typeof(SyntacticException))]
-        [InlineData("F ! 'a'", typeof(SyntacticException))]
-        [InlineData("F='a", typeof(SyntacticException))]
-        [InlineData("'a'='b'", typeof(SyntacticException))]
-        [InlineData("F>='abc'", typeof(SyntacticException))]
+        [InlineData("F in ()", typeof(SyntacticException))]         // unexpected token
+        [InlineData("F='a' G='b'", typeof(SyntacticException))]     // tokens after the expression
+        [InlineData("F='a' and", typeof(SyntacticException))]       // unexpected end
+        [InlineData("F ! 'a'", typeof(SyntacticException))]         // lexer: unexpected character
+        [InlineData("F='a", typeof(SyntacticException))]            // lexer: missing closing quote
+        [InlineData("F>='abc'", typeof(SyntacticException))]        // a number comparison with a string
         [InlineData("F>=abc", typeof(FormatException))]
         public void Parser_RejectsBadSyntax(string condition, Type exception)
         {

@@ -6,12 +6,12 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>UpdatePduRootfile.exe run as a process, its "Root File" registry value preset to a temp file.</summary>
-    [Collection("issue2")]
+    [Collection("installers")]
     public class UpdatePduRootfileTests
     {
         static (string Root, Dictionary<string, string> Env) Setup(bool withRootFileValue = true)
         {
-            string dir = Issue2Run.TempDir(), root = Path.Combine(dir, "api", "pdu_api_root.xml");
+            string dir = ProgramRun.TempDir(), root = Path.Combine(dir, "api", "pdu_api_root.xml");
             string key = Path.Combine(dir, "reg", "LocalMachine", "software", "d-pdu api");
             Directory.CreateDirectory(key);
             if (withRootFileValue)
@@ -23,8 +23,8 @@ namespace Program.Tests
         public void NoArgument_AddsTheSimulatorEntryOnce_ToANewRootFile()
         {
             var (root, env) = Setup();
-            Assert.Equal(0, Issue2Run.Mono("UpdatePduRootfile.exe", "", env).Code);
-            var second = Issue2Run.Mono("UpdatePduRootfile.exe", "", env);
+            Assert.Equal(0, ProgramRun.Mono("UpdatePduRootfile.exe", "", env).Code);
+            var second = ProgramRun.Mono("UpdatePduRootfile.exe", "", env);
 
             Assert.Contains("already contains", second.Output);
             string text = File.ReadAllText(root);
@@ -36,8 +36,8 @@ namespace Program.Tests
         public void Uninst_RemovesTheEntry_AndKeepsTheFooter()
         {
             var (root, env) = Setup();
-            Issue2Run.Mono("UpdatePduRootfile.exe", "", env);
-            Assert.Equal(0, Issue2Run.Mono("UpdatePduRootfile.exe", "uninst", env).Code);
+            ProgramRun.Mono("UpdatePduRootfile.exe", "", env);
+            Assert.Equal(0, ProgramRun.Mono("UpdatePduRootfile.exe", "uninst", env).Code);
 
             string text = File.ReadAllText(root);
             Assert.DoesNotContain("MISATIX_DAVIE4_Simulator", text);
@@ -48,7 +48,7 @@ namespace Program.Tests
         public void Uninst_WithoutRootFileValue_Fails()
         {
             var (_, env) = Setup(withRootFileValue: false);
-            var run = Issue2Run.Mono("UpdatePduRootfile.exe", "uninst", env);
+            var run = ProgramRun.Mono("UpdatePduRootfile.exe", "uninst", env);
             Assert.NotEqual(0, run.Code);
             Assert.Contains("ArgumentNullException", run.Output);
         }

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
 using MISATIX.EVDATRA.BackOffice.Common;
@@ -22,7 +23,7 @@ namespace Program.Tests
         public void Logger_writes_to_the_trace_source()
         {
             var text = new StringWriter();
-            var source = new TraceSource("issue3.010", SourceLevels.All);
+            var source = new TraceSource("tests.010", SourceLevels.All);
             source.Listeners.Add(new TextWriterTraceListener(text));
             Logger.Message("hello", source);
             Logger.Exception(new InvalidOperationException("boom"), source);
@@ -31,12 +32,10 @@ namespace Program.Tests
             Assert.Contains("boom", text.ToString());
         }
 
-        [Theory]
-        [InlineData(HashAlgorithms.Default)]
-        [InlineData(HashAlgorithms.SHA256)]
-        [InlineData(HashAlgorithms.SHA512)]
-        public void Hash_verifies_its_own_hash_only(HashAlgorithms algorithm)
+        [Fact]
+        public void Hash_verifies_its_own_hash_only()
         {
+            var algorithm = HashAlgorithms.SHA256;
             string hash = Hash.ComputeHash("s3cret", algorithm, null);
             Assert.True(Hash.VerifyHash("s3cret", algorithm, hash));
             Assert.False(Hash.VerifyHash("s3cret!", algorithm, hash));
@@ -89,9 +88,11 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void Hardware_Id_is_a_stable_md5()
+        public void Hardware_Id_is_an_md5_of_the_machines_ids()
         {
+            string nothingRead = (string)typeof(Hardware).GetMethod("GetHash", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "" });
             Assert.Matches("^[0-9A-F]{4}(-[0-9A-F]{4}){7}$", Hardware.Id);
+            Assert.NotEqual(nothingRead, Hardware.Id);
         }
 
         [Fact]

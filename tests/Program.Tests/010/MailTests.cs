@@ -8,12 +8,12 @@ using Xunit;
 namespace Program.Tests
 {
     // Both senders take the SMTP port from App.config (appSettings smtpServerPort, system.net mailSettings): 2526.
-    public class Issue3MailTests : IDisposable
+    public class MailTests : IDisposable
     {
-        private readonly string mDir = Path.Combine(Path.GetTempPath(), "issue3-mail-" + Guid.NewGuid().ToString("N"));
+        private readonly string mDir = Path.Combine(Path.GetTempPath(), "mail-" + Guid.NewGuid().ToString("N"));
         private readonly SmtpSink mSink;
 
-        public Issue3MailTests() { mSink = new SmtpSink(2526, mDir); }
+        public MailTests() { mSink = new SmtpSink(2526, mDir); }
 
         public void Dispose() { mSink.Dispose(); Directory.Delete(mDir, true); }
 
@@ -32,7 +32,7 @@ namespace Program.Tests
             var listener = new EMailTraceListener();
             foreach (var a in new[] { "messageFormat={0}", "mailFrom=log@example.test", "mailTo=ops@example.test", "mailSubject=Error report", "mailServer=127.0.0.1", "mailBodyIsHtml=false" })
                 listener.Attributes.Add(a.Split('=')[0], a.Substring(a.IndexOf('=') + 1));
-            var source = new TraceSource("issue3.mail", SourceLevels.All);
+            var source = new TraceSource("tests.mail", SourceLevels.All);
             source.Listeners.Add(listener);
             source.TraceData(TraceEventType.Error, 1, "disk full");
             string mail = File.ReadAllText(Directory.GetFiles(mDir)[0]);

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    [Collection("issue11")]
+    [Collection("bridge")]
     public class OfflineBridgeTests
     {
         [Fact]

@@ -10,7 +10,7 @@ namespace Program.Tests
     /// InstallerExecutor.exe run as a process (under the test run's Xvfb) against the download client's API stand-in
     /// on localhost:8721 (the address is a constant of the code), the msiexec stand-in first on PATH.
     /// </summary>
-    [Collection("issue2")]
+    [Collection("installers")]
     public class InstallerExecutorTests : IDisposable
     {
         static readonly string ProgramData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
@@ -19,7 +19,7 @@ namespace Program.Tests
         readonly string updateId = Guid.NewGuid().ToString("N");
         readonly Dictionary<string, string> env = new Dictionary<string, string>
         {
-            ["PATH"] = Issue2Run.Bin + ":" + Environment.GetEnvironmentVariable("PATH"),
+            ["PATH"] = ProgramRun.Bin + ":" + Environment.GetEnvironmentVariable("PATH"),
             ["MONO_MANAGED_WATCHER"] = "1", // Mono's inotify watcher does not map the code's backslash path
         };
 
@@ -43,7 +43,7 @@ namespace Program.Tests
         [Fact]
         public void ExeInstaller_ProgressIsRelayed_ResultWritten_AndItsExitCodeReturned()
         {
-            var run = Issue2Run.Mono("InstallerExecutor.exe", "P1 " + updateId + " \"" + Issue2Run.Bin + "data/013/Setup.EXE\" 3", env);
+            var run = ProgramRun.Mono("InstallerExecutor.exe", "P1 " + updateId + " \"" + ProgramRun.Bin + "data/013/Setup.EXE\" 3", env);
 
             Assert.Equal(3, run.Code);
             Assert.Contains("<exitCode>3</exitCode>", Result("P1"));
@@ -56,8 +56,8 @@ namespace Program.Tests
         [Fact]
         public void MsiInstaller_RunsThroughMsiexec()
         {
-            string target = Issue2Run.TempDir();
-            var run = Issue2Run.Mono("InstallerExecutor.exe", "P2 " + updateId + " \"" + Issue2Run.Bin + "data/013/app.msi\" \"TARGETDIR=" + target + "\"", env);
+            string target = ProgramRun.TempDir();
+            var run = ProgramRun.Mono("InstallerExecutor.exe", "P2 " + updateId + " \"" + ProgramRun.Bin + "data/013/app.msi\" \"TARGETDIR=" + target + "\"", env);
 
             Assert.Equal(0, run.Code);
             Assert.True(File.Exists(Path.Combine(target, "app", "readme.txt")));
@@ -67,7 +67,7 @@ namespace Program.Tests
         [Fact]
         public void UnknownInstallerExtension_GivesMinus2_InTheResultToo()
         {
-            var run = Issue2Run.Mono("InstallerExecutor.exe", "P3 " + updateId + " notes.txt", env);
+            var run = ProgramRun.Mono("InstallerExecutor.exe", "P3 " + updateId + " notes.txt", env);
 
             Assert.Equal(-2, run.Code);
             Assert.Contains("<exitCode>-2</exitCode>", Result("P3"));
@@ -76,7 +76,7 @@ namespace Program.Tests
         [Fact]
         public void TooFewArguments_PrintUsage_AndGiveMinus1()
         {
-            var run = Issue2Run.Mono("InstallerExecutor.exe", "P4 " + updateId, env);
+            var run = ProgramRun.Mono("InstallerExecutor.exe", "P4 " + updateId, env);
 
             Assert.Equal(-1, run.Code);
             Assert.Contains("Usage: productCode updateId installerPath", run.Output);

@@ -9,7 +9,7 @@ namespace Program.Tests
     /// reads its config back. Reading needs the XML-encryption algorithm name Mono's machine.config lacks: the
     /// sample runs with a copy of /etc/mono that maps it (MONO_CFG_DIR).
     /// </summary>
-    [Collection("issue2")]
+    [Collection("installers")]
     public class InitializeTests
     {
         static string MonoConfigWithXmlEncNames(string dir)
@@ -32,18 +32,18 @@ namespace Program.Tests
         [Fact]
         public void ProtectsTheSections_KeepsTheRestOfTheFile_AndTheProgramStillReadsThem()
         {
-            string dir = Issue2Run.TempDir(), app = Path.Combine(dir, "ConfigReaderApp.exe");
-            File.Copy(Path.Combine(Issue2Run.Bin, "ConfigReaderApp.exe"), app);
-            File.Copy(Path.Combine(Issue2Run.Bin, "ConfigReaderApp.exe.config"), app + ".config");
+            string dir = ProgramRun.TempDir(), app = Path.Combine(dir, "ConfigReaderApp.exe");
+            File.Copy(Path.Combine(ProgramRun.Bin, "ConfigReaderApp.exe"), app);
+            File.Copy(Path.Combine(ProgramRun.Bin, "ConfigReaderApp.exe.config"), app + ".config");
 
-            Assert.Equal(0, Issue2Run.Mono("Initialize.exe", "\"" + app + "\"").Code);
+            Assert.Equal(0, ProgramRun.Mono("Initialize.exe", "\"" + app + "\"").Code);
 
             string config = File.ReadAllText(app + ".config");
             Assert.Contains("<appSettings configProtectionProvider=\"DAVIE4EncryptionProvider\"><EncryptedData", config);
             Assert.Contains("<client configProtectionProvider=\"DAVIE4EncryptionProvider\"><EncryptedData", config);
             Assert.DoesNotContain("hello", config);
             Assert.Contains("<trace autoflush=\"true\" />", config);
-            var read = Issue2Run.Mono(app, "", new Dictionary<string, string> { ["MONO_CFG_DIR"] = MonoConfigWithXmlEncNames(Path.Combine(dir, "etc")) });
+            var read = ProgramRun.Mono(app, "", new Dictionary<string, string> { ["MONO_CFG_DIR"] = MonoConfigWithXmlEncNames(Path.Combine(dir, "etc")) });
             Assert.Equal(0, read.Code);
             Assert.Contains("appSettings protected=True", read.Output);
             Assert.Contains("appSettings greeting=hello", read.Output);
@@ -53,7 +53,7 @@ namespace Program.Tests
         [Fact]
         public void MissingProgram_GivesMinus1()
         {
-            Assert.Equal(-1, Issue2Run.Mono("Initialize.exe", "/nonexistent/App.exe").Code);
+            Assert.Equal(-1, ProgramRun.Mono("Initialize.exe", "/nonexistent/App.exe").Code);
         }
     }
 }

@@ -9,15 +9,15 @@ namespace Program.Tests
 {
     public class LoggingTests
     {
-        // App.config: source SYMERIO.Veltador.ApplicationBlocks.Logging.Issue3 -> RollingFileTraceListener in issue3-logs.
+        // App.config: source SYMERIO.Veltador.ApplicationBlocks.Logging.Tests -> RollingFileTraceListener in logging-tests.
         [Fact]
         public void WriteLog_and_WriteException_reach_the_configured_listeners()
         {
             string id = Guid.NewGuid().ToString("N");
             Log.Current.WriteLog(TraceEventType.Warning, "message " + id);
             Log.Current.WriteException(new InvalidOperationException("failure " + id));
-            string logged = string.Concat(Directory.GetFiles("issue3-logs").Select(File.ReadAllText));
-            Assert.Contains("SYMERIO.Veltador.ApplicationBlocks.Logging.Issue3 Warning: message " + id, logged);
+            string logged = string.Concat(Directory.GetFiles("logging-tests").Select(File.ReadAllText));
+            Assert.Contains("SYMERIO.Veltador.ApplicationBlocks.Logging.Tests Warning: message " + id, logged);
             Assert.Contains("failure " + id, logged);
         }
     }

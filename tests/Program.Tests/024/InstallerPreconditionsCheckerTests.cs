@@ -15,7 +15,7 @@ namespace Program.Tests
     /// stand-in first on PATH, the health API stand-in on a free port. Mono reads user-scoped settings only from the
     /// user's user.config, so the run's settings (examples/data/024/user.config) go there (XDG_DATA_HOME of the run).
     /// </summary>
-    [Collection("issue2")]
+    [Collection("installers")]
     public class InstallerPreconditionsCheckerTests
     {
         static int FreePort()
@@ -45,7 +45,7 @@ namespace Program.Tests
                     "<values><value name=\"ProductVersion\" type=\"string\">" + installedVersion + "</value></values>");
             Write(Path.Combine(dir, "Installer", "Installer-v4.2.0", "TaskData_Truck-Eindhoven.xml"), "<TaskData />");
 
-            string exeUrl = "file://" + Path.Combine(Issue2Run.Bin, "InstallerPreconditionsChecker.exe");
+            string exeUrl = "file://" + Path.Combine(ProgramRun.Bin, "InstallerPreconditionsChecker.exe");
             string hash = BitConverter.ToString(SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(exeUrl))).Replace("-", "").ToLowerInvariant();
             string settings = "";
             foreach (var s in new Dictionary<string, string> {
@@ -54,12 +54,12 @@ namespace Program.Tests
                 ["urlHealthCheckApiEU"] = "http://127.0.0.1:" + healthPort + "/api/health/eu" })
                 settings += "<setting name=\"" + s.Key + "\" serializeAs=\"" + (s.Key == "PortNumbers" ? "Xml" : "String") + "\"><value>" + s.Value + "</value></setting>";
             Write(Path.Combine(dir, "data", "InstallerPreconditionsChecker", "InstallerPreconditionsChecker.exe_Url_" + hash, "user.config"),
-                File.ReadAllText(Path.Combine(Issue2Run.Bin, "data", "024", "user.config"))
+                File.ReadAllText(Path.Combine(ProgramRun.Bin, "data", "024", "user.config"))
                     .Replace("</InstallerPreconditionsChecker.Properties.Settings>", settings + "</InstallerPreconditionsChecker.Properties.Settings>"));
             return new Dictionary<string, string>
             {
                 ["MONO_REGISTRY_PATH"] = Path.Combine(dir, "reg"), ["XDG_DATA_HOME"] = Path.Combine(dir, "data"),
-                ["PATH"] = Issue2Run.Bin + ":" + Environment.GetEnvironmentVariable("PATH"),
+                ["PATH"] = ProgramRun.Bin + ":" + Environment.GetEnvironmentVariable("PATH"),
             };
         }
 
@@ -69,8 +69,8 @@ namespace Program.Tests
             int healthPort = FreePort();
             using (var health = new HealthApi.HealthApi("http://127.0.0.1:" + healthPort + "/"))
             {
-                string dir = Issue2Run.TempDir();
-                Assert.Equal(0, Issue2Run.Mono("InstallerPreconditionsChecker.exe", "", Setup(dir, FreePort(), healthPort)).Code);
+                string dir = ProgramRun.TempDir();
+                Assert.Equal(0, ProgramRun.Mono("InstallerPreconditionsChecker.exe", "", Setup(dir, FreePort(), healthPort)).Code);
                 Assert.Contains("GET /api/health/eu", health.Requests);
             }
         }
@@ -82,9 +82,9 @@ namespace Program.Tests
             busy.Start();
             try
             {
-                string dir = Issue2Run.TempDir();
+                string dir = ProgramRun.TempDir();
                 int port = ((IPEndPoint)busy.LocalEndpoint).Port;
-                Assert.Equal(1, Issue2Run.Mono("InstallerPreconditionsChecker.exe", "", Setup(dir, port, FreePort())).Code);
+                Assert.Equal(1, ProgramRun.Mono("InstallerPreconditionsChecker.exe", "", Setup(dir, port, FreePort())).Code);
                 Assert.Contains("is using port " + port, File.ReadAllText(Path.Combine(dir, "log", "InstallationLog-PreconditionsChecker.log")));
             }
             finally { busy.Stop(); }
@@ -93,7 +93,7 @@ namespace Program.Tests
         [Fact]
         public void OlderSetupRunning_Gives5()
         {
-            string dir = Issue2Run.TempDir(), setup = Path.Combine(dir, "download", "Installer-v4.1.0", "Setup");
+            string dir = ProgramRun.TempDir(), setup = Path.Combine(dir, "download", "Installer-v4.1.0", "Setup");
             Directory.CreateDirectory(Path.GetDirectoryName(setup));
             File.Copy("/bin/sleep", setup);
             using (Process running = Process.Start(new ProcessStartInfo("/bin/sh", "-c \"chmod +x '" + setup + "' && exec '" + setup + "' 30\"") { UseShellExecute = false }))
@@ -101,7 +101,7 @@ namespace Program.Tests
                 try
                 {
                     System.Threading.Thread.Sleep(500);
-                    Assert.Equal(5, Issue2Run.Mono("InstallerPreconditionsChecker.exe", "", Setup(dir, FreePort(), FreePort(), "4.2.0")).Code);
+                    Assert.Equal(5, ProgramRun.Mono("InstallerPreconditionsChecker.exe", "", Setup(dir, FreePort(), FreePort(), "4.2.0")).Code);
                 }
                 finally { running.Kill(); }
             }

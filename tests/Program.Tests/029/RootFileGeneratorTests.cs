@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    [Collection("issue2")]
+    [Collection("installers")]
     public class RootFileGeneratorTests
     {
         static void CreateThenAddAndRemoveRP1210()
@@ -19,8 +19,8 @@ namespace Program.Tests
         [Fact]
         public void RP1210Entry_IsAddedBesideTheSimulator_AndRemovedAlone()
         {
-            string dir = Issue2Run.TempDir() + "/";
-            Issue2Run.InRegistry(dir + "reg", CreateThenAddAndRemoveRP1210, dir);
+            string dir = ProgramRun.TempDir() + "/";
+            ProgramRun.InRegistry(dir + "reg", CreateThenAddAndRemoveRP1210, dir);
 
             string added = File.ReadAllText(dir + "with-rp1210.xml"), removed = File.ReadAllText(dir + "pdu_api_root.xml");
             Assert.Contains("<SHORT_NAME>Syrario_D_PDU_API_00_002_0221</SHORT_NAME>", added);

@@ -132,7 +132,7 @@ namespace Program.Tests
             File.WriteAllText(config, "<configuration />");
             AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
             setup.ConfigurationFile = config;
-            AppDomain domain = AppDomain.CreateDomain("issue12", null, setup);
+            AppDomain domain = AppDomain.CreateDomain("certificates", null, setup);
             try
             {
                 domain.DoCallBack(WithoutConfig);
@@ -165,9 +165,9 @@ namespace Program.Tests
         public void WriteEventLogError_writes_an_error_entry_with_the_exception()
         {
             if (Type.GetType("Mono.Runtime") != null && Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE") == null)
-                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "issue12-eventlog"));
+                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "certificates-eventlog"));
             string id = Guid.NewGuid().ToString("N");
-            Logger.WriteEventLogError("issue12 " + id, new InvalidOperationException("cause " + id));
+            Logger.WriteEventLogError("certificates " + id, new InvalidOperationException("cause " + id));
             EventLogEntry entry = new EventLog("Application").Entries.Cast<EventLogEntry>().Single(e => e.Message.Contains(id));
             Assert.Equal(EventLogEntryType.Error, entry.EntryType);
             Assert.Equal("MISATIX.EVDATRA.Certification.Registration", entry.Source);

@@ -13,14 +13,14 @@ namespace Program.Tests
         {
             foreach (string a in attributes)
                 listener.Attributes.Add(a.Split('=')[0], a.Substring(a.IndexOf('=') + 1));
-            var source = new TraceSource("issue3." + listener.GetType().Name + Guid.NewGuid(), SourceLevels.All);
+            var source = new TraceSource("tests." + listener.GetType().Name + Guid.NewGuid(), SourceLevels.All);
             source.Listeners.Add(listener);
             return source;
         }
 
         static string[] RollFiles(TraceListener listener, string prefix)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "issue3-roll-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "roll-" + Guid.NewGuid().ToString("N"));
             var source = Source(listener, "messageFormat={0}", "logDirectory=" + dir, "logCreateDirectory=true", "logFileNamePrefix=" + prefix,
                 "logFileNameExtension=log", "logMaxFileSizeKB=1", "logMaxNumberOfFiles=2", "logKeepFileOpen=false");
             for (int i = 0; i < 40; i++)
@@ -51,9 +51,9 @@ namespace Program.Tests
         public void EventLogTraceListener_writes_an_entry()
         {
             if (Type.GetType("Mono.Runtime") != null && Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE") == null)
-                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "issue3-eventlog"));
+                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Path.GetTempPath(), "tracelisteners-eventlog"));
             string id = Guid.NewGuid().ToString("N");
-            Source(new SYMERIO.Veltador.ApplicationBlocks.TraceListeners.EventLogTraceListener(), "messageFormat={0}", "eventSource=Issue3Tests").TraceData(TraceEventType.Warning, 1, id);
+            Source(new SYMERIO.Veltador.ApplicationBlocks.TraceListeners.EventLogTraceListener(), "messageFormat={0}", "eventSource=TraceListenersTests").TraceData(TraceEventType.Warning, 1, id);
             var entry = new EventLog("Application").Entries.Cast<EventLogEntry>().Single(e => e.Message.Contains(id));
             Assert.Equal(EventLogEntryType.Warning, entry.EntryType);
         }
@@ -61,15 +61,15 @@ namespace Program.Tests
         [Fact]
         public void PerformanceCounterTraceListener_counts_configured_messages_and_exceptions()
         {
-            // App.config performanceCounterTraceListenerSettings: "issue3 order" -> Issue3 Tests;Orders, TimeoutException -> Timeouts.
-            if (!PerformanceCounterCategory.Exists("Issue3 Tests"))
-                PerformanceCounterCategory.Create("Issue3 Tests", "", PerformanceCounterCategoryType.SingleInstance, new CounterCreationDataCollection {
+            // App.config performanceCounterTraceListenerSettings: "tests order" -> TraceListeners Tests;Orders, TimeoutException -> Timeouts.
+            if (!PerformanceCounterCategory.Exists("TraceListeners Tests"))
+                PerformanceCounterCategory.Create("TraceListeners Tests", "", PerformanceCounterCategoryType.SingleInstance, new CounterCreationDataCollection {
                     new CounterCreationData("Orders", "", PerformanceCounterType.NumberOfItems32), new CounterCreationData("Timeouts", "", PerformanceCounterType.NumberOfItems32) });
-            var orders = new PerformanceCounter("Issue3 Tests", "Orders", true);
-            var timeouts = new PerformanceCounter("Issue3 Tests", "Timeouts", true);
+            var orders = new PerformanceCounter("TraceListeners Tests", "Orders", true);
+            var timeouts = new PerformanceCounter("TraceListeners Tests", "Timeouts", true);
             long o = orders.RawValue, t = timeouts.RawValue;
             var source = Source(new PerformanceCounterTraceListener());
-            source.TraceData(TraceEventType.Information, 1, "issue3 order");
+            source.TraceData(TraceEventType.Information, 1, "tests order");
             source.TraceData(TraceEventType.Information, 1, "something else");
             source.TraceData(TraceEventType.Error, 1, new TimeoutException());
             Assert.Equal(o + 1, orders.RawValue);

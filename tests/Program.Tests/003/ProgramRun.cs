@@ -5,14 +5,14 @@ using System.IO;
 
 namespace Program.Tests
 {
-    /// <summary>Helpers of the issue-2 tests: run a program of the build output under Mono, isolate the registry.</summary>
-    internal static class Issue2Run
+    /// <summary>Helpers of the installer-side tests (003, 008, 013, 019, 024, 029): run a program of the build output under Mono, isolate the registry.</summary>
+    internal static class ProgramRun
     {
         public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
 
         public static string TempDir()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "issue2-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "installers-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
         }
@@ -42,7 +42,7 @@ namespace Program.Tests
         {
             string old = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", regDir);
-            AppDomain domain = AppDomain.CreateDomain("issue2", null, AppDomain.CurrentDomain.SetupInformation);
+            AppDomain domain = AppDomain.CreateDomain("installers", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 domain.SetData("args", args);
