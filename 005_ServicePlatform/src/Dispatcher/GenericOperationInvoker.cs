@@ -55,7 +55,8 @@ namespace ServicePlatform.Dispatcher
         public IAsyncResult InvokeBegin(object instance, object[] inputs, AsyncCallback callback, object state)
         {
             object correlationState = PreInvoke(instance, inputs);
-            return new Internals.AsyncResultWrapper(_inner.InvokeBegin(instance, inputs, callback, correlationState), state);
+            AsyncCallback innerCallback = callback == null ? null : new AsyncCallback(delegate(IAsyncResult ar) { callback(new Internals.AsyncResultWrapper(ar, state)); });
+            return new Internals.AsyncResultWrapper(_inner.InvokeBegin(instance, inputs, innerCallback, correlationState), state);
         }
 
         public object InvokeEnd(object instance, out object[] outputs, IAsyncResult result)
