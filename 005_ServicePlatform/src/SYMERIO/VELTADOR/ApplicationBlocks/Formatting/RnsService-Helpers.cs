@@ -230,13 +230,20 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Formatting {
             var remainingItems = mMaximumEnumerableItems;
 
             var enumerator = obj.GetEnumerator();
-            while (remainingItems > 0 && enumerator.MoveNext()) {
-                remainingItems--;
-                Visit(enumerator.Current);
-            }
+            try {
+                while (remainingItems > 0 && enumerator.MoveNext()) {
+                    remainingItems--;
+                    Visit(enumerator.Current);
+                }
 
-            if (remainingItems == 0 && enumerator.MoveNext()) {
-                VisitMaximumEnumerableItemsReached();
+                if (remainingItems == 0 && enumerator.MoveNext()) {
+                    VisitMaximumEnumerableItemsReached();
+                }
+            } finally {
+                var disposable = enumerator as IDisposable;
+                if (disposable != null) {
+                    disposable.Dispose();
+                }
             }
         }
 
@@ -687,6 +694,9 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Formatting {
                     }
                 }
                 // Any ordinary character breaks a partial newline match, so counting starts again.
+                for (var i = 0; i < mExpectedNewLineIndex; i++) {
+                    mInner.Write(CoreNewLine[i]);
+                }
                 mExpectedNewLineIndex = 0;
                 mInner.Write(value);
             }
