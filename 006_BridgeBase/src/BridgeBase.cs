@@ -151,14 +151,22 @@ namespace BridgeBase
         {
             XmlDocument xslModuleIn = XMLWrapper.GetDOMDocument(moduleIn);
 
+            var defaultProcessor = ProcessorConvertModules;
             _InitProcessorWithFile(file);
 
             _loggingUtil.LogInformation(this, "ConvertModulesToHTMLWithFile: XMLWrapper.XSLTransform started!", Logging.Severity.FunctionInfo);
             var timer = new Stopwatch();
             _loggingUtil.StartTimer(timer);
             var html = new StringBuilder();
-            using (var writer = new StringWriter(html))
-                ProcessorConvertModules.Transform(xslModuleIn, xsltArguments, writer);
+            try
+            {
+                using (var writer = new StringWriter(html))
+                    ProcessorConvertModules.Transform(xslModuleIn, xsltArguments, writer);
+            }
+            finally
+            {
+                ProcessorConvertModules = defaultProcessor;
+            }
             var sHtml = html.ToString();
 
             _AddSelfClose(ref sHtml, "meta");
@@ -198,6 +206,9 @@ namespace BridgeBase
                 if (iPos >= 0)
                 {
                     iStart = iPos + 1;
+                    var iAfter = iPos + sTag.Length;
+                    if (iAfter < html.Length && !char.IsWhiteSpace(html[iAfter]) && html[iAfter] != '/' && html[iAfter] != '>')
+                        continue;
                     var iEnd = html.IndexOf(">", iStart, StringComparison.Ordinal);
                     if (iEnd > 0 && html[iEnd - 1] != '/')
                         html = html.Insert(iEnd, " /");
@@ -250,7 +261,16 @@ namespace BridgeBase
                 { 
                     if (child != null && child.Attributes != null)
                     {
-                        var conditionString = child.Attributes["ishcondition"].Value;
+                        var conditionAttribute = child.Attributes["ishcondition"];
+                        if (conditionAttribute == null)
+                        {
+                            if (_useOldCMSData)
+                            {
+                                ishObjects.AppendChild(xmlOutDoc.ImportNode(child, true));
+                            }
+                            continue;
+                        }
+                        var conditionString = conditionAttribute.Value;
                         bool valid;
                         try
                         {
@@ -405,7 +425,7 @@ namespace BridgeBase
 
                     foreach (var itemHavingApplicability in applicabilityList)
                     {
-                        if (itemHavingApplicability.Contains(applicability))
+                        if (itemHavingApplicability.IndexOf(applicability, StringComparison.OrdinalIgnoreCase) >= 0)
                         {
                             var kv = new[] { " in ", "=", " In ", " notin " };
                             var fKeyValue = itemHavingApplicability.Split(kv, StringSplitOptions.RemoveEmptyEntries);
