@@ -79,7 +79,7 @@ namespace BridgeBase
 		private XmlDocument _FilterEsvaiBasedOnLanguageAndCache(string fileContent, string language, Stopwatch st)
 		{
 			var xmlDoc = XMLWrapper.GetDOMDocument(fileContent);
-			var nodes = xmlDoc.SelectNodes("ishobjects/ishobject[@lang='" + language + "']");
+			var nodes = xmlDoc.SelectNodes("ishobjects/ishobject[@lang='" + language.ToUpper() + "']");
 			var newXmlDoc = new XmlDocument();
 			var rootNode = newXmlDoc.CreateElement("ishobjects");
 			newXmlDoc.AppendChild(rootNode);
