@@ -331,9 +331,9 @@ namespace BridgeBase.Parser
                         // passes, while 0x03 & 0x10 is 0 and fails.
                         return (nLeft & _rightValue) == _rightValue;
                     case ConditionOperations.Or:
-                        // Or is false only when both the field and the mask are zero; for example
-                        // 0 | 4 = 4 passes.
-                        return (nLeft | _rightValue) != 0;
+                        // Or requires any bit of the mask: 0x05 & 0x04 is nonzero, so it passes,
+                        // while 0x03 & 0x04 is 0 and fails.
+                        return (nLeft & _rightValue) != 0;
                     case ConditionOperations.Eq:
                         return nLeft == _rightValue;
                     case ConditionOperations.Less:

@@ -79,6 +79,7 @@ namespace Program.Tests
         [InlineData("S=ab", "S=AB,CD", true)]
         [InlineData("O & 0x10", "O=18", true)]                        // bitwise
         [InlineData("O & 0x10", "O=3", false)]
+        [InlineData("O | 0x04", "O=3", false)]                       // or: any bit of the mask
         [InlineData("Q='x'", "A=y", true)]                            // a field the applicability lacks passes
         [InlineData("   ", "A=y", true)]                              // empty condition
         public void Parser_Rules(string condition, string applicability, bool expected)
