@@ -385,6 +385,11 @@ namespace BridgeBase.Parser
         /// <returns>The converted condition.</returns>
         public string IshConvertConditionToApplic(string condition)
         {
+            if (string.IsNullOrEmpty(condition))
+            {
+                return string.Empty;
+            }
+
             ParserWrapper2 pw = new ParserWrapper2();
             pw.SetCondition(condition);
             var flattened = pw.Flatten(withOperation: true);
