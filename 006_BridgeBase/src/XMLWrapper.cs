@@ -89,7 +89,7 @@ namespace BridgeBase
             }
             catch (Exception ex)
             {
-                throw new CMSException(string.Format("Could not apply XSL object {0} to XSLtemplate: " + ex.Message, file));
+                throw new CMSException(string.Format("Could not apply XSL object {0} to XSLtemplate: {1}", file, ex.Message));
             }
 
             return processor;
