@@ -20,7 +20,7 @@ namespace UpdatePduRootfile
         {
             get
             {
-                if (Environment.Is64BitProcess)
+                if (Environment.Is64BitProcess || !Environment.Is64BitOperatingSystem)
                 {
                     return @"C:\Program Files\D-PDU API\pdu_api_root.xml";
                 }
@@ -121,13 +121,15 @@ namespace UpdatePduRootfile
 
         public string GetPDUApiRootFilePath()
         {
-            RegistryKey rkPath = Registry.LocalMachine.OpenSubKey(PDURegpath);
-            if (rkPath == null) // W64/W32 Process is not able to find this key
+            using (RegistryKey rkPath = Registry.LocalMachine.OpenSubKey(PDURegpath))
             {
-                return null;
+                if (rkPath == null) // W64/W32 Process is not able to find this key
+                {
+                    return null;
+                }
+                String val = (string)rkPath.GetValue(PDURegname);
+                return val;
             }
-            String val = (string)rkPath.GetValue(PDURegname);
-            return val;
         }
 
         public void GetPduRootPathFromRegistry()
@@ -240,8 +242,10 @@ namespace UpdatePduRootfile
             var OK = false;
             try
             {
-                RegistryKey key = Registry.LocalMachine.CreateSubKey(PDURegpath);
-                key.SetValue(PDURegname, ProgramFilesPDUAPIPath);
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(PDURegpath))
+                {
+                    key.SetValue(PDURegname, ProgramFilesPDUAPIPath);
+                }
             }
             catch (Exception e)
             {
@@ -284,7 +288,10 @@ namespace UpdatePduRootfile
         {
             Console.WriteLine("Uninstalling D_PDU root entries");
             PduRootFilePath = GetPDUApiRootFilePath();
-            RemovePDUEntriesForUnInstall();
+            if (PduRootFilePath != null)
+            {
+                RemovePDUEntriesForUnInstall();
+            }
             Console.WriteLine("Done uninstalling D_PDU root entries");
         }
     }

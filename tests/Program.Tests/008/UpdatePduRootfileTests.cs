@@ -45,12 +45,12 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void Uninst_WithoutRootFileValue_Fails()
+        public void Uninst_WithoutRootFileValue_HasNothingToRemove()
         {
             var (_, env) = Setup(withRootFileValue: false);
             var run = ProgramRun.Mono("UpdatePduRootfile.exe", "uninst", env);
-            Assert.NotEqual(0, run.Code);
-            Assert.Contains("ArgumentNullException", run.Output);
+            Assert.Equal(0, run.Code);
+            Assert.Contains("Done uninstalling", run.Output);
         }
     }
 }
