@@ -73,8 +73,11 @@ namespace MISATIX.EVDATRA.BackOffice.Common
                                                                  saltBytes[i];
             }
 
-            byte[] hashBytes = GetHashAlgoritm(hashAlgorithm)
-                                     .ComputeHash(plainTextWithSaltBytes);
+            byte[] hashBytes;
+            using (HashAlgorithm tHashAlg = GetHashAlgoritm(hashAlgorithm))
+            {
+                hashBytes = tHashAlg.ComputeHash(plainTextWithSaltBytes);
+            }
 
             byte[] valueToSave = new byte[hashBytes.Length + saltBytes.Length];
 
