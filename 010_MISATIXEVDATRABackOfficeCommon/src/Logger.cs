@@ -309,7 +309,7 @@ namespace MISATIX.EVDATRA.BackOffice.Common
                 }
 
                 // Setup the mail and SMTP object
-                var smtpClient = new SmtpClient(smtpServer, smtpServerPort);
+                using (var smtpClient = new SmtpClient(smtpServer, smtpServerPort))
                 using (var newMail = new MailMessage())
                 {
                     newMail.From = new MailAddress(sFromAddress);
