@@ -27,8 +27,8 @@ namespace MISATIX.EVDATRA.BackOffice.Common
 
             while (!bReadAll)
             {
-                int bytesLeft = left.Read(bufferLeft, 0, bufferLeft.Length);
-                int bytesRight = right.Read(bufferRight, 0, bufferRight.Length);
+                int bytesLeft = ReadFull(left, bufferLeft);
+                int bytesRight = ReadFull(right, bufferRight);
 
                 if (bytesLeft == bytesRight)
                 {
@@ -60,6 +60,17 @@ namespace MISATIX.EVDATRA.BackOffice.Common
             left.Seek(0, SeekOrigin.Begin);
             right.Seek(0, SeekOrigin.Begin);
             return bEquals;
+        }
+
+        private static int ReadFull(Stream stream, byte[] buffer)
+        {
+            int total = 0;
+            int read;
+            while (total < buffer.Length && (read = stream.Read(buffer, total, buffer.Length - total)) > 0)
+            {
+                total += read;
+            }
+            return total;
         }
 
     }
