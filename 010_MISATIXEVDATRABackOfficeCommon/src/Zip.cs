@@ -102,9 +102,11 @@ namespace MISATIX.EVDATRA.BackOffice.Common
         {
             MemoryStream inStream = new MemoryStream(data);
             MemoryStream outStream = new MemoryStream();
-            GZipStream zipStream = new GZipStream(
-                    inStream, CompressionMode.Decompress, false);
-            StreamHelper.CopyStream(zipStream, outStream);
+            using (GZipStream zipStream = new GZipStream(
+                    inStream, CompressionMode.Decompress, false))
+            {
+                StreamHelper.CopyStream(zipStream, outStream);
+            }
 
             return outStream.ToArray();
         }
