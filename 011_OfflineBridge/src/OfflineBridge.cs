@@ -215,7 +215,8 @@ namespace OfflineBridge
         {
             _parameters [key] = value;
 
-            if (BridgeParameters.XslFilePath.Equals(key)) _updateCache = true;
+            if (BridgeParameters.XslFilePath.Equals(key) || BridgeParameters.RapidoMasters.Equals(key) ||
+                BridgeParameters.CultureInfoParam.Equals(key) || BridgeParameters.LanguageParam.Equals(key)) _updateCache = true;
         }
 
         public void SetModuleSeparator(ModuleSeparator moduleSeparator)
@@ -268,6 +269,10 @@ namespace OfflineBridge
                 SetConfiguration(BridgeParameters.LoggingParam, loggingUtil);
                 _loggingUtil = loggingUtil;
             }
+            else if (_parameters [BridgeParameters.LoggingParam] is LoggingUtil)
+            {
+                _loggingUtil = (LoggingUtil)_parameters [BridgeParameters.LoggingParam];
+            }
             else
             {
                 var loggingUtil = new LoggingUtil(true, true);
@@ -290,7 +295,7 @@ namespace OfflineBridge
                 var listValues = applicability.Value;
                 foreach (var s in listValues)
                 {
-                    sb.AppendFormat("<feature name=\"{0}\" value=\"{1}\"/>", applicability.Key, s);
+                    sb.AppendFormat("<feature name=\"{0}\" value=\"{1}\"/>", System.Security.SecurityElement.Escape(applicability.Key), System.Security.SecurityElement.Escape(s));
                 }
             }
             sb.Append("</features>");
@@ -309,7 +314,7 @@ namespace OfflineBridge
             {
                 return null;
             }
-            return null;
+            return new List<ModuleData>();
         }
     }
 }

@@ -29,6 +29,8 @@ namespace Program.Tests
             Assert.DoesNotContain("LF only.", html);
             Assert.True(modules[0].IsModuleApplicable);
             Assert.False(modules[1].IsModuleApplicable);
+            bridge.SetConfiguration(OfflineBridge.BridgeParameters.LanguageParam, "DE");   // no DE modules: the cache is renewed
+            Assert.Equal("", bridge.GetModulesAsHTML(modules, applicability));
         }
     }
 }
