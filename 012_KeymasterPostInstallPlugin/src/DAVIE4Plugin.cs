@@ -69,7 +69,7 @@ namespace KeymasterPostInstallPlugin
 
             var timeout = TimeSpan.FromSeconds(45);
 
-            ServiceController svc;
+            ServiceController svc = null;
             try
             {
                 svc = new ServiceController(PslProcessName);
@@ -111,6 +111,7 @@ namespace KeymasterPostInstallPlugin
             }
             catch (Exception)
             {
+                svc?.Dispose();
                 svc = new ServiceController(PslProcessName);
                 var process = Process.GetProcessesByName(PslProcessName);
                 if (process != null && process.Length != 0)
