@@ -31,7 +31,8 @@ namespace InstallerExecutor
         private static String LogFile;
         
         private ManualResetEvent SetupEndedEvent = new ManualResetEvent(false);
-        private bool WroteResponse;
+        private volatile bool WroteResponse;
+        private readonly object installationStatusLock = new object();
 
         private System.ComponentModel.IContainer components;
 
@@ -88,7 +89,7 @@ namespace InstallerExecutor
         {
             LogFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\DAVIE4\Logging\MisatixDownloadClient\installation-"
                                 + UpdateId + ".log";
-            TextWriterTraceListener writer = new TextWriterTraceListener(new FileStream(LogFile, FileMode.OpenOrCreate));
+            TextWriterTraceListener writer = new TextWriterTraceListener(new FileStream(LogFile, FileMode.Append));
             Trace.Listeners.Clear();
             Trace.Listeners.Add(writer);
             Trace.AutoFlush = true;
@@ -125,11 +126,14 @@ namespace InstallerExecutor
         {
             try
             {
-                InstallationStatus installationStatus = ParseSetupProgressFile();
-                if (previousInstallationStatus == null || installationStatus.taskCounter > previousInstallationStatus.taskCounter)
+                lock (installationStatusLock)
                 {
-                    previousInstallationStatus = installationStatus;
-                    SendInstallationStatusToPDC(installationStatus);
+                    InstallationStatus installationStatus = ParseSetupProgressFile();
+                    if (previousInstallationStatus == null || installationStatus.taskCounter > previousInstallationStatus.taskCounter)
+                    {
+                        previousInstallationStatus = installationStatus;
+                        SendInstallationStatusToPDC(installationStatus);
+                    }
                 }
             }
             catch (Exception ex)
@@ -223,6 +227,7 @@ namespace InstallerExecutor
             }
             catch (Exception ex)
             {
+                WroteResponse = true;
                 MessageBox.Show("(PDC) Failed to write installation result. Please contact Customer Support. Error: " + ex.Message);
             }
         }
