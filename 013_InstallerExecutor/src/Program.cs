@@ -11,6 +11,8 @@ namespace InstallerExecutor
             EXPECTED_ARGUMENT_MESSAGE = "Unexpected parameters. Usage: productCode updateId installerPath [OPTIONAL: installerArguments]";
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler((sender, args) =>
             {
+                if (new AssemblyName(args.Name).Name != "Newtonsoft.Json") return null;
+                if (jsonAssembly != null) return jsonAssembly;
                 string resourceName = "InstallerExecutor.libs.Newtonsoft.Json.dll";
 
                 using (System.IO.Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
@@ -18,11 +20,13 @@ namespace InstallerExecutor
                     if (stream == null) return null;
                     byte[] assemblyData = new byte[stream.Length];
                     stream.Read(assemblyData, 0, assemblyData.Length);
-                    return Assembly.Load(assemblyData);
+                    jsonAssembly = Assembly.Load(assemblyData);
+                    return jsonAssembly;
                 }
             });
         }
         static readonly String EXPECTED_ARGUMENT_MESSAGE;
+        static Assembly jsonAssembly;
 
         static int Main(string[] args)
         {
