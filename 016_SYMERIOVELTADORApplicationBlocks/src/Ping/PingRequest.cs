@@ -74,6 +74,10 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
             set
             {
                 mPingState = value;
+                if (History == null)
+                {
+                    History = new List<HistoryItem>();
+                }
                 History.Add(new HistoryItem(value));
             }
         }
