@@ -43,6 +43,9 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
         private AutoResetEvent _stoppedEvent;
         private bool _disposed;
 
+        [ThreadStatic]
+        private static MessageQueueReceiver _processingReceiver;
+
         /// <summary>
         /// Creates a new MessageQueueReceiver for the given settings.
         /// </summary>
@@ -125,6 +128,7 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
                 if (_state != Enums.State.Stopped)
                     throw new InvalidOperationException("Cannot start the receiver in the current state.");
 
+                _stoppedEvent?.Dispose();
                 _stoppedEvent = new AutoResetEvent(false);
 
                 _state = Enums.State.Running;
@@ -136,6 +140,7 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
                 catch
                 {
                     _state = Enums.State.Stopped;
+                    _processingSpotsAvailable = _maxConcurrent;
 
                     throw;
                 }
@@ -205,7 +210,17 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
                         InitiateWaitForAvailableMessage();
                     }
 
-                    ReceiveAndProcessMessage();
+                    var previousReceiver = _processingReceiver;
+                    _processingReceiver = this;
+
+                    try
+                    {
+                        ReceiveAndProcessMessage();
+                    }
+                    finally
+                    {
+                        _processingReceiver = previousReceiver;
+                    }
 
                     initiateWaitForAvailableMessage = true;
                 }
@@ -562,8 +577,15 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving
                             stoppedHandle = InternalInitiateStop();
                     }
 
-                    // Outside the lock
-                    stoppedHandle?.WaitOne();
+                    // Outside the lock; not when called from this receiver's own handler
+                    if (_processingReceiver != this)
+                        stoppedHandle?.WaitOne();
+
+                    lock (_lock)
+                    {
+                        if (_state == Enums.State.Stopped)
+                            _stoppedEvent?.Dispose();
+                    }
 
                     _queue.Dispose();
                     _errorQueue.Dispose();
