@@ -57,6 +57,7 @@ namespace SYMERIO.VELTADOR.NotificationHandler.Logic.AddInInfraStructure
                     Log.Current.WriteLog(TraceEventType.Information, eventID,
                 string.Format("{0} Exception; Addinpath : {1}, Reason: {2} ",
                 MethodBase.GetCurrentMethod().Name, Addinpath, ex.ToString()));
+                    throw;
                 }
             }
             catch (Exception ex)
