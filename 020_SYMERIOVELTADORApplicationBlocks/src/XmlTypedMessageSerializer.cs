@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -31,7 +32,11 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving.Typed {
 		/// Deserializes the specified stream into an object.
 		/// </summary>
 		public object Deserialize(XmlReader reader) {
-			return mInner.Deserialize(reader);
+			try {
+				return mInner.Deserialize(reader);
+			} catch (InvalidOperationException ex) {
+				throw new SerializationException(ex.Message, ex);
+			}
 		}
 	}
 }
