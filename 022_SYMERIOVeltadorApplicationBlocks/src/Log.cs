@@ -9,7 +9,10 @@ namespace SYMERIO.Veltador.ApplicationBlocks.Logging
 {
     public class Log
     {
-        private static Log mCurrent;
+        private static volatile Log mCurrent;
+        private static readonly object mCreateLock = new object();
+        [ThreadStatic]
+        private static int mSkippedCorrelations;
         private const int MAXCORRELATIONLEVEL = 6;
         private Dictionary<string, TraceSource> mTraceSources = new Dictionary<string, TraceSource>();
         private static FileSystemWatcher mConfig;
@@ -24,15 +27,22 @@ namespace SYMERIO.Veltador.ApplicationBlocks.Logging
             {
                 if (mCurrent == null)
                 {
-                    mCurrent = new Log();
-                    mCurrent.LoadTraceSources();
-                    mConfig = new FileSystemWatcher(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, Path.GetFileName(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile));
-                    mConfig.NotifyFilter = NotifyFilters.LastWrite;
-                    mConfig.Changed += new FileSystemEventHandler(mConfig_Changed);
-                    mConfig.EnableRaisingEvents = true;
-                    mCurrent.mReloadTimer = new Timer(1000);
-                    mCurrent.mReloadTimer.Elapsed += new ElapsedEventHandler(reloadTimer_Elapsed);
-                    mCurrent.mRetries = 0;
+                    lock (mCreateLock)
+                    {
+                        if (mCurrent == null)
+                        {
+                            Log log = new Log();
+                            log.LoadTraceSources();
+                            log.mReloadTimer = new Timer(1000);
+                            log.mReloadTimer.Elapsed += new ElapsedEventHandler(reloadTimer_Elapsed);
+                            log.mRetries = 0;
+                            mCurrent = log;
+                            mConfig = new FileSystemWatcher(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, Path.GetFileName(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile));
+                            mConfig.NotifyFilter = NotifyFilters.LastWrite;
+                            mConfig.Changed += new FileSystemEventHandler(mConfig_Changed);
+                            mConfig.EnableRaisingEvents = true;
+                        }
+                    }
                 }
                 return mCurrent;
             }
@@ -99,13 +109,16 @@ namespace SYMERIO.Veltador.ApplicationBlocks.Logging
 
         private void ReloadSources()
         {
-            // delete old sources
-            foreach (TraceSource ts in mTraceSources.Values)
+            lock (mTraceSources)
             {
-                ts.Close();
+                // delete old sources
+                foreach (TraceSource ts in mTraceSources.Values)
+                {
+                    ts.Close();
+                }
+                mTraceSources.Clear();
+                LoadTraceSources();
             }
-            mTraceSources.Clear();
-            LoadTraceSources();
         }
 
         public void WriteLog(string logMessage)
@@ -122,15 +135,18 @@ namespace SYMERIO.Veltador.ApplicationBlocks.Logging
         {
 
 
-            foreach (TraceSource ts in mTraceSources.Values)
+            lock (mTraceSources)
             {
-                try
+                foreach (TraceSource ts in mTraceSources.Values)
                 {
-                    ts.TraceData(eventType, messageID, logMessage);
-                }
-                catch (Exception ex)
-                {
-                    WriteToEventLog(ex);
+                    try
+                    {
+                        ts.TraceData(eventType, messageID, logMessage);
+                    }
+                    catch (Exception ex)
+                    {
+                        WriteToEventLog(ex);
+                    }
                 }
             }
 
@@ -149,16 +165,19 @@ namespace SYMERIO.Veltador.ApplicationBlocks.Logging
         public void WriteException(TraceEventType eventType, int messageID, Exception ex)
         {
 
-            foreach (TraceSource ts in mTraceSources.Values)
+            lock (mTraceSources)
             {
-                try
+                foreach (TraceSource ts in mTraceSources.Values)
                 {
-                    ts.TraceData(eventType, messageID, ex);
-                }
-                catch (Exception ex2)
-                {
+                    try
+                    {
+                        ts.TraceData(eventType, messageID, ex);
+                    }
+                    catch (Exception ex2)
+                    {
 
-                    WriteToEventLog(ex2);
+                        WriteToEventLog(ex2);
+                    }
                 }
             }
         }
@@ -167,9 +186,13 @@ namespace SYMERIO.Veltador.ApplicationBlocks.Logging
         {
             try
             {
-                if (Trace.CorrelationManager.LogicalOperationStack.Count <= MAXCORRELATIONLEVEL)
+                if (Trace.CorrelationManager.LogicalOperationStack.Count < MAXCORRELATIONLEVEL)
                 {
                     Trace.CorrelationManager.StartLogicalOperation();
+                }
+                else
+                {
+                    mSkippedCorrelations++;
                 }
             }
             catch (Exception ex)
@@ -182,7 +205,11 @@ namespace SYMERIO.Veltador.ApplicationBlocks.Logging
         {
             try
             {
-                if (Trace.CorrelationManager.LogicalOperationStack.Count > 0)
+                if (mSkippedCorrelations > 0)
+                {
+                    mSkippedCorrelations--;
+                }
+                else if (Trace.CorrelationManager.LogicalOperationStack.Count > 0)
                 {
                     Trace.CorrelationManager.StopLogicalOperation();
                 }
