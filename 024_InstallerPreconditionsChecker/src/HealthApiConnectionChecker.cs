@@ -18,7 +18,7 @@ namespace InstallerPreconditionsChecker
 
             if (String.IsNullOrEmpty(taskDataFilePath))
             {
-                Logger.WriteMessageToLogFile("Unable to find TaskData.xml file in " + taskDataFilePath + " folder.");
+                Logger.WriteMessageToLogFile("Unable to find TaskData.xml file in " + PATH_INSTALLER_FOLDER + " folder.");
 
                 return false;
             }
@@ -167,6 +167,7 @@ namespace InstallerPreconditionsChecker
             }
 
             string httpResponseState = response.StatusCode.ToString();
+            response.Close();
 
             return httpResponseState;
 
