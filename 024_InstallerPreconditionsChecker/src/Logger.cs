@@ -37,7 +37,7 @@ namespace InstallerPreconditionsChecker
             }
             catch (Exception ex)
             {
-                using (StreamWriter w = new StreamWriter(LogFileName))
+                using (StreamWriter w = new StreamWriter(LogFileName, true))
                 {
                     w.Write("There are at least two exceptions here: \n (1) " + ex.Message.ToString() + " \n (2) " + logMessage);
                 }
