@@ -108,9 +108,10 @@ namespace InstallerPreconditionsChecker
             {
                 var installerDir = Path.GetDirectoryName(Process.GetProcessesByName("Setup").FirstOrDefault().Modules[0].FileName);
 
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\RunOnce", true);
-
-                key.SetValue("Davie", "cmd /C \"cd \"" + installerDir + "\" & Setup.exe\" ");
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\RunOnce", true))
+                {
+                    key.SetValue("Davie", "cmd /C \"cd \"" + installerDir + "\" & Setup.exe\" ");
+                }
             }
             catch (Exception)
             {
