@@ -208,7 +208,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework
 
 			foreach (string item in combKeys)
 			{
-				string[] splittedKeys = item.Split(new[] { "|-|" }, StringSplitOptions.RemoveEmptyEntries);
+				string[] splittedKeys = item.Split(new[] { "|-|" }, StringSplitOptions.None);
 
 				for (int i = 0; i < numberOfKeys; i++)
 				{
