@@ -73,6 +73,8 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 
         public void RemoveKeys(TableDescription TableInfo, KeyListDictionary keystoremove)
         {
+            KeyListDictionary removedKeys = SplitKeys(CombineKeys(keystoremove), keystoremove.Count);
+
             while (keystoremove[0].Count > 0)
             {
                 const int batch_size = 1000;
@@ -93,7 +95,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
                 SqlHelper.ExecuteNonQuery(cmd);
             }
 
-            mLastRetrievedKeyList = GetLastRetrievedExceptkeystoremove(mLastRetrievedKeyList, keystoremove);
+            mLastRetrievedKeyList = GetLastRetrievedExceptkeystoremove(mLastRetrievedKeyList, removedKeys);
         }
 
         public void ApplyData(TableDescription TableInfo, DataTable Data)
@@ -157,6 +159,11 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
                             updateCmd.Parameters["@" + TableInfo.PrimaryKeyFields[i]].Value = row["Key_" + TableInfo.PrimaryKeyFields[i]].ToString();
                         }
 
+                        foreach (ColumnDescription col in TableInfo.Columns.Where(c => (!mSettings.EncryptedColumns.Contains(c.Name) || row[c.Name] == DBNull.Value) && !TableInfo.PrimaryKeyFields.Contains(c.Name)))
+                        {
+                            updateCmd.Parameters["@" + col.Name].Value = row[col.Name];
+                        }
+
                         List<ColumnDescription> nokeys = TableInfo.Columns.Where(col => mSettings.EncryptedColumns.Contains(col.Name) && row[col.Name].GetType() == typeof(byte[])).Where(col => !TableInfo.PrimaryKeyFields.Contains(col.Name)).ToList();
 
                         foreach (var col in nokeys)
@@ -185,6 +192,10 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
                                     byte[] encdata = Crypto.EncryptBytesAES((byte[])row[col.Name], Crypto.ByteArrayToString(key), null);
 
                                     insertCmd.Parameters["@" + col.Name].SqlValue = encdata;
+                                }
+                                else if (row[col.Name] == DBNull.Value)
+                                {
+                                    insertCmd.Parameters["@" + col.Name].Value = DBNull.Value;
                                 }
                             }
                             else
@@ -303,7 +314,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
             {
                 if (i > 0) { sqlCmd += String.Format(" + '{0}' + ", "|&|"); }
 
-                sqlCmd += String.Format("CAST([{0}] AS NVARCHAR)", tableInfo.PrimaryKeyFields[i]);
+                sqlCmd += String.Format("CAST([{0}] AS NVARCHAR(MAX))", tableInfo.PrimaryKeyFields[i]);
             }
 
             sqlCmd += String.Format(") IN ({0})", SqlHelper.CombineToKeyList(keyList));
