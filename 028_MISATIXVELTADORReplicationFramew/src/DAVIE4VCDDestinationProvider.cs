@@ -116,6 +116,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
         /// <param name="keystoremove">Keys to be removed</param>
         public void RemoveKeys(TableDescription TableInfo, KeyListDictionary keystoremove)
         {
+            mLastRetrievedKeyList = GetLastRetrievedExceptkeystoremove(mLastRetrievedKeyList, keystoremove);
             while (keystoremove[0].Count > 0)
             {
                 int takenum = Math.Min(1000, keystoremove[0].Count);
@@ -128,7 +129,6 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
                 SqlHelper.ExecuteNonQuery(new SqlCeCommand(
                     GetRemoveKeysCommand(TableInfo, keylist), this.Connection));
             }
-            mLastRetrievedKeyList = GetLastRetrievedExceptkeystoremove(mLastRetrievedKeyList, keystoremove);
         }
 
         /// <summary>
@@ -203,6 +203,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 
                             if (mSettings.EncryptedColumns.Contains(column.Name))
                             {
+                                updateCommand.Parameters["@" + column.Name].Value = DBNull.Value;
                                 if (row[column.Name].GetType() == typeof(System.Byte[]))
                                 {
                                     byte[] Value = Crypto.EncriptBytesAES(row[column.Name] as byte[], mCryptor);
@@ -248,6 +249,10 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
                     rs.Insert(record);
                 }
             }
+            rs.Dispose();
+            insertCom.Dispose();
+            updateCommand.Dispose();
+            deleteCommand.Dispose();
         }
 
         /// <summary>

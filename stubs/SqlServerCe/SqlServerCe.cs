@@ -109,7 +109,7 @@ namespace System.Data.SqlServerCe
     {
     }
 
-    public class SqlCeResultSet
+    public class SqlCeResultSet : IDisposable
     {
         private readonly string mTable;
         private readonly SqlCeConnection mConnection;
@@ -140,6 +140,9 @@ namespace System.Data.SqlServerCe
                 cmd.ExecuteNonQuery();
             }
         }
+
+        /// <summary>Nothing to release: each Insert runs and disposes its own statement.</summary>
+        public void Dispose() { }
 
         private SQLiteConnection Open()
         {
