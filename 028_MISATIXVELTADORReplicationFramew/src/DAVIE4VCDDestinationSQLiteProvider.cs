@@ -81,11 +81,11 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
             object lastTick;
             using (var transaction = mConnection.BeginTransaction())
             {
-                lastTick = new SQLiteCommand(
+                using (var cmd = new SQLiteCommand(
                         string.Format("SELECT LastTick FROM {0} WHERE ScopeId={1} AND [FilterId]={2}",
                                       mSettings.ScopeStatusTableName, scopeId, filterDefinitionId),
-                        mConnection)
-                    .ExecuteScalar();
+                        mConnection))
+                    lastTick = cmd.ExecuteScalar();
                 transaction.Commit();
             }
 
@@ -114,22 +114,26 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 
             using (var transaction = connection.BeginTransaction())
             {
-                if (
+                object existing;
+                using (var selectCmd =
                         new SQLiteCommand(string.Format("SELECT [ScopeId] FROM [{0}] WHERE ScopeId={1} AND [FilterId]={2}",
                                                         mSettings.ScopeStatusTableName, scopeId, filterDefinitionId),
-                                          connection).ExecuteScalar() ==
-                        null)
+                                          connection))
+                    existing = selectCmd.ExecuteScalar();
+                if (existing == null)
                 {
-                    new SQLiteCommand(string.Format("INSERT INTO [{0}] VALUES ({1}, {2}, {3})",
+                    using (var insertCmd = new SQLiteCommand(string.Format("INSERT INTO [{0}] VALUES ({1}, {2}, {3})",
                                                     mSettings.ScopeStatusTableName, scopeId, filterDefinitionId, currentTick),
-                                      connection).ExecuteNonQuery();
+                                      connection))
+                        insertCmd.ExecuteNonQuery();
                 }
                 else
                 {
-                    new SQLiteCommand(string.Format(
+                    using (var updateCmd = new SQLiteCommand(string.Format(
                             "UPDATE [{0}] SET LastTick = {3} WHERE ScopeId={1} AND [FilterId]={2}",
                             mSettings.ScopeStatusTableName, scopeId,
-                            filterDefinitionId, currentTick), connection).ExecuteNonQuery();
+                            filterDefinitionId, currentTick), connection))
+                        updateCmd.ExecuteNonQuery();
                 }
 
                 transaction.Commit();
@@ -255,6 +259,10 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
                                         byte[] encVal = Crypto.EncriptBytesAES(row[col.Name] as byte[], mCryptor);
                                         updateCommand.Parameters["@" + col.Name].Value = encVal;
                                     }
+                                    else
+                                    {
+                                        updateCommand.Parameters["@" + col.Name].Value = DBNull.Value;
+                                    }
                                 }
                                 else
                                 {
@@ -278,6 +286,10 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
                                 {
                                     byte[] encVal = Crypto.EncriptBytesAES(row[col.Name] as byte[], mCryptor);
                                     insertCommand.Parameters["@" + col.Name].Value = encVal;
+                                }
+                                else
+                                {
+                                    insertCommand.Parameters["@" + col.Name].Value = DBNull.Value;
                                 }
                             }
                             else
@@ -420,7 +432,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 
             for (var i = 0; i < tableInfo.PrimaryKeyFields.Count; i++)
             {
-                if (i > 0) cmd += string.Format(" + '{0}' + ", "|&|");
+                if (i > 0) cmd += string.Format(" || '{0}' || ", "|&|");
 
                 cmd += string.Format("CAST([{0}] AS NVARCHAR)", tableInfo.PrimaryKeyFields[i]);
             }
