@@ -111,7 +111,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
         {
             Data.Logger.Message( string.Format( "FDP: GetCurrentKeys: TableInfo: {0}", TableInfo.TableName ) );
 
-            string root = Path.Combine( mSettings.RootPath, TableInfo.TableName );
+            string root = Path.GetFullPath( Path.Combine( mSettings.RootPath, TableInfo.TableName ) );
 
             KeyListDictionary found;
 
