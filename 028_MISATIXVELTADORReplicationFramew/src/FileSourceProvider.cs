@@ -218,10 +218,11 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 				sd.Recursive);
 
 			KeyListDictionary matchedFileKeys = new KeyListDictionary();
+			int rootLength = Path.GetFullPath(sd.Path).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length;
 
 			matchedFileKeys.Add(0,
 				new KeyList(files
-				.Select(l => l.FullName.Substring(sd.Path.Length + 1))));
+				.Select(l => l.FullName.Substring(rootLength + 1))));
 				
 			Logger.Message(string.Format("FSP: EnumerateChanges: Found {0} keys", matchedFileKeys[0].Count));
 
