@@ -256,7 +256,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework
             };
             var table_schema = GetSchema(TableName);
             var schemaCommand = new SqlCommand(
-                @"SELECT [COLUMN_NAME], [IS_NULLABLE], [CHARACTER_MAXIMUM_LENGTH], [NUMERIC_PRECISION_RADIX], [NUMERIC_SCALE]
+                @"SELECT [COLUMN_NAME], [IS_NULLABLE], [CHARACTER_MAXIMUM_LENGTH], [NUMERIC_PRECISION_RADIX], [NUMERIC_PRECISION], [NUMERIC_SCALE]
                   FROM information_schema.columns WHERE TABLE_NAME=@TableName and TABLE_SCHEMA = @TableSchema", Connection);
             schemaCommand.Parameters.AddWithValue("@TableName", TableName ?? string.Empty);
             schemaCommand.Parameters.AddWithValue("@TableSchema", table_schema ?? string.Empty);
@@ -275,7 +275,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework
                 }
                 if (row["NUMERIC_PRECISION_RADIX"] != DBNull.Value)
                 {
-                    column.Precision = Convert.ToInt32(row["NUMERIC_PRECISION_RADIX"]);
+                    column.Precision = Convert.ToInt32(row["NUMERIC_PRECISION"]);
                     column.Scale = Convert.ToInt32(row["NUMERIC_SCALE"]);
                 }
                 td.Columns.Add(column);
