@@ -183,7 +183,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 
                     cmd.ExecuteNonQuery();
 
-    
+                    mLastRetrievedKeyList = GetLastRetrievedExceptkeystoremove(mLastRetrievedKeyList, kl);
 
                     cmd.Dispose();
                 }
@@ -428,7 +428,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
             {
                 if (i > 0)
                 {
-                    command += String.Format(" + '{0}' + ", "|&|");
+                    command += String.Format(" || '{0}' || ", "|&|");
                 }
 
                 command += String.Format("CAST([{0}] AS NVARCHAR)", tableInfo.PrimaryKeyFields[i]);
