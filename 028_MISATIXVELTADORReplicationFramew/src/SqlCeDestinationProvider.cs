@@ -88,6 +88,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 
 		public void RemoveKeys(TableDescription TableInfo, KeyListDictionary keystoremove)
 		{			
+			mLastRetrievedKeyList = GetLastRetrievedExceptkeystoremove(mLastRetrievedKeyList, keystoremove);
 			while (keystoremove[0].Count > 0)
 			{
 				int numOfKeys = Math.Min(1000, keystoremove[0].Count);
@@ -99,8 +100,6 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 				}
 				SqlHelper.ExecuteNonQuery(new SqlCeCommand(GetRemoveKeysCommand(TableInfo, numToRemove), Connection));
 			}
-
-			mLastRetrievedKeyList = GetLastRetrievedExceptkeystoremove(mLastRetrievedKeyList, keystoremove);
 		}
 
 		public void ApplyData(TableDescription TableInfo, DataTable Data)
@@ -122,6 +121,8 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 			SqlCeCommand deleteCommand = new SqlCeCommand(GetDeleteCommand(TableInfo), Connection);
 			for (int i = 0; i < TableInfo.PrimaryKeyFields.Count; i++)
 				deleteCommand.Parameters.Add(new SqlCeParameter("@" + TableInfo.PrimaryKeyFields[i], null));
+			try
+			{
 			foreach (DataRow row in Data.Rows)			
 			{
 				long lastTick = Convert.ToInt64(row[0]);
@@ -154,6 +155,14 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 					}
 					rs.Insert(record);
 				}
+			}
+			}
+			finally
+			{
+				deleteCommand.Dispose();
+				updateCommand.Dispose();
+				rs.Dispose();
+				cmd.Dispose();
 			}
 		}
 
