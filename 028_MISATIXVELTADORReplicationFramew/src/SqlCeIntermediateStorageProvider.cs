@@ -35,13 +35,17 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
         /// <returns>Loaded intermediate session</returns>
         public IntermediateSession GetIntermediateSession(int ScopeId, int FilterDefinitionId)
         {
-            var dbValue = SqlHelper.GetDataScalar(new SqlCeCommand(String.Format(@"
+            object dbValue;
+            using (SqlCeCommand getCmd = new SqlCeCommand(String.Format(@"
                 SELECT SessionXml FROM [{0}] WHERE [ScopeId] = {1} AND [FilterId] = {2}",
                 mSessionTableName,
                 ScopeId,
                 FilterDefinitionId
                 )
-            , this.Connection));
+            , this.Connection))
+            {
+                dbValue = SqlHelper.GetDataScalar(getCmd);
+            }
 
             if (dbValue != null)
             {
@@ -64,35 +68,45 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 
             var xmlValue = ContractSerialize.ContractObjectToXml<IntermediateSession>(Session);
 
-            if (SqlHelper.GetDataScalar(new SqlCeCommand(String.Format(@"SELECT [ScopeId] FROM [{0}] WHERE ScopeId={1} AND [FilterId] = {2}",
+            bool notFound;
+            using (SqlCeCommand selectCmd = new SqlCeCommand(String.Format(@"SELECT [ScopeId] FROM [{0}] WHERE ScopeId={1} AND [FilterId] = {2}",
                 mSessionTableName,
                 ScopeId,
                 FilterDefinitionId
                 ),
-            this.Connection)) == null)
+            this.Connection))
             {
-                SqlCeCommand cmd = new SqlCeCommand(
+                notFound = SqlHelper.GetDataScalar(selectCmd) == null;
+            }
+
+            if (notFound)
+            {
+                using (SqlCeCommand cmd = new SqlCeCommand(
                 String.Format(@"INSERT INTO [{0}] VALUES ({1}, {2}, @xml)",
                 mSessionTableName,
                 ScopeId,
                 FilterDefinitionId
                 ),
-                this.Connection);
-                cmd.Parameters.Add(new SqlCeParameter("@xml", xmlValue));
+                this.Connection))
+                {
+                    cmd.Parameters.Add(new SqlCeParameter("@xml", xmlValue));
 
-                cmd.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
+                }
             }
             else
             {
-                SqlCeCommand cmd = new SqlCeCommand(
+                using (SqlCeCommand cmd = new SqlCeCommand(
                 String.Format(@"UPDATE [{0}] SET SessionXml=@xml WHERE [ScopeId] = {1} AND [FilterId] = {2}",
                 mSessionTableName,
                 ScopeId,
                 FilterDefinitionId
                 ),
-                this.Connection);
-                cmd.Parameters.Add(new SqlCeParameter("@xml", xmlValue));
-                cmd.ExecuteNonQuery();
+                this.Connection))
+                {
+                    cmd.Parameters.Add(new SqlCeParameter("@xml", xmlValue));
+                    cmd.ExecuteNonQuery();
+                }
             }
         }
         #endregion
@@ -106,13 +120,16 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
         /// <param name="FilterDefinitionId">Filter definition id</param>
         public void RemoveSession(int ScopeId, int FilterDefinitionId)
         {
-            new SqlCeCommand(String.Format(@"
+            using (SqlCeCommand cmd = new SqlCeCommand(String.Format(@"
                 DELETE FROM [{0}] WHERE [ScopeId] = {1} AND [FilterId] = {2}",
                 mSessionTableName,
                 ScopeId,
                 FilterDefinitionId
                 )
-            , this.Connection).ExecuteNonQuery();
+            , this.Connection))
+            {
+                cmd.ExecuteNonQuery();
+            }
         }
 
         /// <summary>
