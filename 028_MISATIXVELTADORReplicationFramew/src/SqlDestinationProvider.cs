@@ -283,9 +283,9 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
             {
                 Inserts.Add(cd.Name);
             }
-            string InsertCommand = String.Format(@"INSERT INTO {0} ({1}) VALUES ({2})",
+            string InsertCommand = String.Format(@"INSERT INTO [{0}] ([{1}]) VALUES ({2})",
                     tableInfo.TableName,
-                    String.Join(", ", Inserts.ToArray()),
+                    String.Join("], [", Inserts.ToArray()),
                     "@" + String.Join(", @", Inserts.ToArray()));
             return InsertCommand;
         }
@@ -321,7 +321,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
             {
                 if (i > 0)
                     RemoveKeysCommand += string.Format(" + '{0}' + ", KEYSEPARATOR);
-                RemoveKeysCommand += string.Format("CAST([{0}] AS NVARCHAR)", tableInfo.PrimaryKeyFields[i]);
+                RemoveKeysCommand += string.Format("CAST([{0}] AS NVARCHAR(MAX))", tableInfo.PrimaryKeyFields[i]);
             }
             RemoveKeysCommand += string.Format(") IN ({0})", SqlHelper.CombineToKeyList(keyList));
             return RemoveKeysCommand;
@@ -343,7 +343,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 
             foreach (string combKey in combKeys)
             {
-                string[] keyValues = combKey.Split(new string[] { SUBKEYSEPARATOR }, StringSplitOptions.RemoveEmptyEntries);
+                string[] keyValues = combKey.Split(new string[] { SUBKEYSEPARATOR }, StringSplitOptions.None);
                 for (int i = 0; i < numberOfKeys; i++)
                 {
                     kl[i].Add(keyValues[i]);
