@@ -189,8 +189,19 @@ namespace RootFileGenerator
             reader.XmlResolver = null;
             XmlSerializer mySerializer = new
              XmlSerializer(typeof(MVCI_PDU_API_ROOT));
-            MVCI_PDU_API_ROOT myObject = (MVCI_PDU_API_ROOT)mySerializer.Deserialize(reader);
-            reader.Close();
+            MVCI_PDU_API_ROOT myObject = null;
+            try
+            {
+                myObject = (MVCI_PDU_API_ROOT)mySerializer.Deserialize(reader);
+            }
+            catch (Exception)
+            {
+                myObject = null;
+            }
+            finally
+            {
+                reader.Close();
+            }
             return myObject;
         }
         static void WriteRDF(String fileName, MVCI_PDU_API_ROOT rdf)
