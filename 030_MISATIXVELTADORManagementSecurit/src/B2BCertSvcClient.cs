@@ -35,7 +35,7 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates
             basicBindning.Security.Transport.Realm = "";
             mB2BServiceClientFactory = new ChannelFactory<IB2BCertificateSvcContract>(basicBindning, endpointAddress);
 
-            mInstance = mB2BServiceClientFactory.CreateChannel();
+            // The channel is created on first use so that Credentials set afterwards can still be applied.
         }
 
         public B2BCertSvcClient(ServiceCredentials credentials)
@@ -61,6 +61,11 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates
 
         public CreateCertificateResponse CreateCertificate(CreateCertificateRequest request)
         {
+            if (Credentials.UserName != null && mB2BServiceClientFactory.State == CommunicationState.Created)
+            {
+                mB2BServiceClientFactory.Credentials.UserName.UserName = Credentials.UserName;
+                mB2BServiceClientFactory.Credentials.UserName.Password = Credentials.Password;
+            }
             mInstance = mB2BServiceClientFactory.CreateChannel(); 
             var result = mInstance.CreateCertificate(request);
             return result;
