@@ -151,15 +151,19 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates {
             // Only applies to Admin Users
             // Building chain to place root cert into the CA Store
             X509Chain certChain = new X509Chain();
-            certChain.Build(certificate);
+            try {
+                certChain.Build(certificate);
 
-            if (AdminRightsController.IsUserAdministrator()) {
-                AddCertificateAuthorities(certificate, certChain, location);
+                if (AdminRightsController.IsUserAdministrator()) {
+                    AddCertificateAuthorities(certificate, certChain, location);
+                }
+                myStore.Add(certificate);
             }
-            myStore.Add(certificate);
-            myStore.Close();
-            myStore.Dispose();
-            certChain.Dispose();
+            finally {
+                myStore.Close();
+                myStore.Dispose();
+                certChain.Dispose();
+            }
 
         }
 
@@ -251,7 +255,8 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates {
 
                 if (System.IO.File.Exists(certPathBak)) {
                     System.IO.File.Delete(certPathBak);
-                    System.IO.File.Copy(certPath, certPathBak);
+                    if (System.IO.File.Exists(certPath))
+                        System.IO.File.Copy(certPath, certPathBak);
                 }
 
                 string directory = System.IO.Path.GetDirectoryName(certPathBak);
@@ -266,8 +271,8 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates {
 
             }
             catch (System.IO.IOException caughtException) {
-                // discard
-                return false;
+                // pass on to the caller
+                throw;
             }
             return true;
         }
