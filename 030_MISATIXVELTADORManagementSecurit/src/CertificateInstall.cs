@@ -157,6 +157,7 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates
             // Marking the press handled stops the RichTextBox from inserting the real character,
             // so only the asterisk rewrite below changes the box.
             e.Handled = true;
+            if (char.IsControl(e.KeyChar)) return;
 		    int pos = txtPasswordRichTextBox.SelectionStart;
 		    // What happens if text is selected?  Replace all selected text with new character?
 		    // To do this, toss each character from the text box and the SecureString which were selected
@@ -533,6 +534,10 @@ namespace MISATIX.VELTADOR.Management.Security.Certificates
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (AppLog != null))
+            {
+                AppLog.Dispose();
             }
             // The SecureString is disposed whether or not disposing is true, so SecurePassword
             // cannot be read after this.
