@@ -46,6 +46,10 @@ namespace MISATIX.VELTADOR.Framework.WinForms {
 			FinishText = DefaultFinishText;
 		}
 
+		private void ResetFinishText() {
+			ResetIntroductionText();
+		}
+
 		protected virtual bool ShouldSerializeFinishText() {
 			return FinishText != DefaultFinishText;
 		}
