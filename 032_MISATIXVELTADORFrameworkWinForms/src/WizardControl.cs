@@ -443,7 +443,7 @@ public class WizardControl : Control, ISupportInitialize
         bool flag = (this.selectedPage is WelcomePage) || (this.GetPreviousPage() == null);
         bool flag2 = (this.selectedPage is CompletionPage) || (this.GetNextPage() == null);
         this.backButton.Enabled = !flag && (this.selectedPage.AllowMovePrevious || base.DesignMode);
-        this.backButton.Visible = !flag2 && (this.selectedPage.ShowNavigationButtons || base.DesignMode);
+        this.backButton.Visible = this.selectedPage.ShowNavigationButtons || base.DesignMode;
         this.nextButton.Enabled = !flag2 && (this.selectedPage.AllowMoveNext || base.DesignMode);
         this.nextButton.Visible = !flag2 && (this.selectedPage.ShowNavigationButtons || base.DesignMode);
         // At the end of the sequence Finish shows and Cancel hides, otherwise Cancel shows. In
