@@ -54,17 +54,23 @@ namespace SYMERIO.Veltador.ApplicationBlocks.TraceListeners
 				}
 				#endregion
 
-				// Write out the message
-				mWriter.WriteLine(traceMessage);
+				try
+				{
+					// Write out the message
+					mWriter.WriteLine(traceMessage);
 
-				// Update the size
-				mFileSize += (traceMessage.Length + 2);
+					// Update the size
+					mFileSize += (traceMessage.Length + 2);
 
-				// Flush the file if kept open, otherwise close it
-				if (keepOpen)
-					mWriter.Flush();
-				else
-					mWriter.Close();
+					// Flush the file if kept open, otherwise close it
+					if (keepOpen)
+						mWriter.Flush();
+				}
+				finally
+				{
+					if (!keepOpen)
+						mWriter.Close();
+				}
 			}
 
 			if (mNumberOfFiles >= int.Parse(Attributes["logMaxNumberOfFiles"]))
