@@ -21,22 +21,26 @@ namespace SYMERIO.Veltador.ApplicationBlocks.TraceListeners
 			// Get the trace message
 			string traceMessage = GetMessage(message);
 
-			System.Net.Mail.MailMessage newMailMessage = new System.Net.Mail.MailMessage(Attributes["mailFrom"], Attributes["mailTo"]);
-			newMailMessage.Subject = Attributes["mailSubject"];
-
-			if (bool.Parse(Attributes["mailBodyIsHtml"]))
+			using (System.Net.Mail.MailMessage newMailMessage = new System.Net.Mail.MailMessage(Attributes["mailFrom"], Attributes["mailTo"]))
 			{
-				newMailMessage.IsBodyHtml = true;
-				newMailMessage.Body = "<!DOCTYPE HTML PUBLIC \"-//IETF//DTD HTML//EN\"><HTML><HEAD><META http-equiv=\"Content-Type\" content=\"text/html; charset=iso-8859-1\"><TITLE></TITLE></HEAD><BODY>" + traceMessage + "</BODY></HTML>";
+				newMailMessage.Subject = Attributes["mailSubject"];
+
+				if (bool.Parse(Attributes["mailBodyIsHtml"]))
+				{
+					newMailMessage.IsBodyHtml = true;
+					newMailMessage.Body = "<!DOCTYPE HTML PUBLIC \"-//IETF//DTD HTML//EN\"><HTML><HEAD><META http-equiv=\"Content-Type\" content=\"text/html; charset=iso-8859-1\"><TITLE></TITLE></HEAD><BODY>" + traceMessage + "</BODY></HTML>";
+				}
+				else
+					newMailMessage.Body = traceMessage;
+
+				if ((mTraceEventType == TraceEventType.Critical) || (mTraceEventType == TraceEventType.Error) || (mTraceEventType == TraceEventType.Warning))
+					newMailMessage.Priority = MailPriority.High;
+
+				using (SmtpClient newEmailMessage = new SmtpClient(Attributes["mailServer"]))
+				{
+					newEmailMessage.Send(newMailMessage);
+				}
 			}
-			else
-				newMailMessage.Body = traceMessage;
-
-			if ((mTraceEventType == TraceEventType.Critical) || (mTraceEventType == TraceEventType.Error) || (mTraceEventType == TraceEventType.Warning))
-				newMailMessage.Priority = MailPriority.High;
-
-			SmtpClient newEmailMessage = new SmtpClient(Attributes["mailServer"]);
-			newEmailMessage.Send(newMailMessage);
 		}
 
 		/// <summary>
