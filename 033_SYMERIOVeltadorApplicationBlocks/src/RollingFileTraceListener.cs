@@ -112,22 +112,31 @@ namespace SYMERIO.Veltador.ApplicationBlocks.TraceListeners
 
 		#region Cleanup Directory
 		/// <summary>
+		/// Orders files by their last write time, oldest first.
+		/// </summary>
+		private static int CompareLastWriteTime(FileInfo a, FileInfo b)
+		{
+			return a.LastWriteTime.CompareTo(b.LastWriteTime);
+		}
+
+		/// <summary>
 		/// Cleans up the LogFile directory, deleting unneeded files to make sure logMaxNumberOfFiles is not exceeded.
 		/// </summary>
 		void CleanupDirectory()
 		{
 			DirectoryInfo dirInfo = new DirectoryInfo(Attributes["logDirectory"]);
 			FileInfo[] files = dirInfo.GetFiles(Attributes["logFileNamePrefix"] + "_" + System.Environment.MachineName + "_*." + Attributes["logFileNameExtension"], SearchOption.TopDirectoryOnly);
-			SortedList<DateTime, FileInfo> fileList = new SortedList<DateTime, FileInfo>();
+			List<FileInfo> fileList = new List<FileInfo>();
 
 			#region Load list of files
 			for (int i = 0; i < files.Length; i++)
-				fileList.Add(files[i].LastWriteTime, files[i]);
+				fileList.Add(files[i]);
+			fileList.Sort(CompareLastWriteTime);
 			#endregion
 
 			#region Cleanup the directory
 			for (int i = 0; i <= (fileList.Count - int.Parse(Attributes["logMaxNumberOfFiles"])); i++)
-				fileList.Values[i].Delete();
+				fileList[i].Delete();
 			#endregion
 		}
 		#endregion
@@ -158,15 +167,16 @@ namespace SYMERIO.Veltador.ApplicationBlocks.TraceListeners
 			else
 			{
 				int strLen = Attributes["logFileNamePrefix"].Length + System.Environment.MachineName.Length + 2;
-				SortedList<DateTime, FileInfo> fileList = new SortedList<DateTime, FileInfo>();
+				List<FileInfo> fileList = new List<FileInfo>();
 
 				#region Load list of files
 				for (int i = 0; i < files.Length; i++)
-					fileList.Add(files[i].LastWriteTime, files[i]);
+					fileList.Add(files[i]);
+				fileList.Sort(CompareLastWriteTime);
 				#endregion
 
 				#region Find the file with the greatest sequence number
-				FileInfo currFile = fileList.Values[fileList.Count - 1];
+				FileInfo currFile = fileList[fileList.Count - 1];
 				mCurrentFile = currFile.FullName;
 				mSequenceNumber = int.Parse(currFile.Name.Substring(strLen, 4));
 				mFileSize = currFile.Length;
