@@ -80,6 +80,7 @@ namespace SYMERIO.VELTADOR.NotificationClient.Logic
                     try
                     {
                         UnSubscribeResponse response = notificationClient.UnSubscribeMessage(cmdArgs);
+                        notificationClient.Close();
                         unSubscribed = response.Result;
                     }
                     catch (Exception e)
