@@ -89,9 +89,12 @@ namespace SYMERIO.VELTADOR.NotificationClient.Logic
 
         public static NotificationClientManager CreateNotificationClientEngine()
         {
-            if (_current == null)
+            lock (createSessionLock)
             {
-                _current = new NotificationClientManager();
+                if (_current == null)
+                {
+                    _current = new NotificationClientManager();
+                }
             }
             return _current;
         }
@@ -109,6 +112,7 @@ namespace SYMERIO.VELTADOR.NotificationClient.Logic
                     _sessionID = sessionID;
                     _autoReconnect = autoReconnect;
                     _cancel = false;
+                    _started = true;
                     _subscriptions = new HashSet<string>();
 
                     Task.Run(() =>
@@ -162,7 +166,7 @@ namespace SYMERIO.VELTADOR.NotificationClient.Logic
                     subscribed = cnc.SubscribeMessage(_sessionKey, messageID);
                     if (subscribed)
                     {
-                        _subscriptions.Add(messageID);
+                        lock (_subscriptions) { _subscriptions.Add(messageID); }
                     }
                 }
                 catch (Exception e)
@@ -205,7 +209,7 @@ namespace SYMERIO.VELTADOR.NotificationClient.Logic
                     unSubscribed = nClientConnector.UnSubscribeMessage(_sessionKey, messageID);
                     if (unSubscribed)
                     {
-                        _subscriptions.Remove(messageID);
+                        lock (_subscriptions) { _subscriptions.Remove(messageID); }
                     }
                 }
                 catch (Exception e)
@@ -355,6 +359,7 @@ namespace SYMERIO.VELTADOR.NotificationClient.Logic
                         {
                             cnc = new NotificationClientConnector();
                             _sessionKey = cnc.CreateSession(_sessionID);
+                            lock (_subscriptions)
                             if (_subscriptions.Count > 0)
                             {
                                 foreach (string s in _subscriptions)
@@ -469,6 +474,10 @@ namespace SYMERIO.VELTADOR.NotificationClient.Logic
                             {
                                 needsSession = true;
                             }
+                            else
+                            {
+                                waitFlag = true;
+                            }
                         }
                         catch (System.ServiceModel.EndpointNotFoundException e)
                         {
@@ -503,9 +512,10 @@ namespace SYMERIO.VELTADOR.NotificationClient.Logic
                                  TraceEventType.Critical,
                                  eventID,
                                  message);
-                            if (_autoReconnect && timeoutCount > 0)
+                            if (_autoReconnect && timeoutCount >= 10)
                             {
                                 needsSession = true;
+                                timeoutCount = 0;
                             }
                             waitFlag = true;
                         }
