@@ -66,7 +66,7 @@ namespace Examples
                 context.Parents.Attach(parent);
                 parent.Children.RemoveAt(1);
                 context.ChangeTracker.DetectChanges();
-                context.Children.RemoveOrphans(c => c.Parent == null);
+                context.Children.RemoveOrphans(c => context.IsEntityOrphaned(c, x => x.Parent));
                 foreach (var child in context.ChangeTracker.Entries<Child036>().Select(e => e.Entity))
                     Console.WriteLine("child {0}: {1}, orphaned {2}", child.Name, context.Entry(child).State, context.IsEntityOrphaned(child, c => c.Parent));
             }

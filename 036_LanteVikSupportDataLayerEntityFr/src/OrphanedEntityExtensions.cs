@@ -41,7 +41,7 @@ namespace LanteVik.Support.DataLayer.EntityFramework6
         {
             var entry = context.Entry(entity);
             var referenceEntry = entry.Reference(navigationProperty);
-            return entry.State == EntityState.Deleted && referenceEntry.CurrentValue == null;
+            return entry.State != EntityState.Deleted && referenceEntry.CurrentValue == null;
         }
     }
 }

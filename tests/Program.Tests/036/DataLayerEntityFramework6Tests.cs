@@ -1,4 +1,5 @@
 using System;
+using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using System.Data.SqlClient;
 using System.Linq;
@@ -31,9 +32,9 @@ namespace Program.Tests
                 context.Parents.Attach(parent);
                 parent.Children.Remove(dropped);
                 context.ChangeTracker.DetectChanges();
-                context.Children.RemoveOrphans(c => c.Parent == null);
-                Assert.True(context.IsEntityOrphaned(dropped, c => c.Parent));
-                Assert.False(context.IsEntityOrphaned(kept, c => c.Parent));
+                context.Children.RemoveOrphans(c => context.IsEntityOrphaned(c, x => x.Parent));
+                Assert.Equal(EntityState.Deleted, context.Entry(dropped).State);
+                Assert.NotEqual(EntityState.Deleted, context.Entry(kept).State);
             }
         }
 
