@@ -339,7 +339,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 
             foreach (string s in combKeys)
             {
-                string[] keys = s.Split(new string[] { "|-|" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] keys = s.Split(new string[] { "|-|" }, StringSplitOptions.None);
 
                 for (int i = 0; i < numberOfKeys; i++)
                 {

@@ -379,7 +379,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
             }
             foreach (string row in combKeys)
             {
-                string[] keys = row.Split(new string[] { "|-|" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] keys = row.Split(new string[] { "|-|" }, StringSplitOptions.None);
                 for (int i = 0; i < numberOfKeys; i++)
                 {
                     keylist[i].Add(keys[i]);

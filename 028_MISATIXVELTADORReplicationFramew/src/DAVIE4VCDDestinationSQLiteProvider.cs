@@ -470,7 +470,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
             // Go through all keys
             foreach (var curKey in combKeys)
             {
-                var keys = curKey.Split(new string[] { "|-|" }, StringSplitOptions.RemoveEmptyEntries);
+                var keys = curKey.Split(new string[] { "|-|" }, StringSplitOptions.None);
 
                 for (var i = 0; i < numberOfKeys; i++) kl[i].Add(keys[i]);
             }

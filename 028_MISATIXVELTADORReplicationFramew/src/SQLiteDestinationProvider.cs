@@ -463,7 +463,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 
             foreach (string key in combKeys)
             {
-                string[] ss = key.Split(new string[] { "|-|" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] ss = key.Split(new string[] { "|-|" }, StringSplitOptions.None);
 
                 for (int i = 0; i < numberOfKeys; i++)
                 {

@@ -270,7 +270,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
 			foreach (string combKey in combKeys)
 			{
 				string[] splitKeys = combKey.Split(new string[] { ROW_KEY_DELIMITER },
-					StringSplitOptions.RemoveEmptyEntries);
+					StringSplitOptions.None);
 				for (int i = 0; i < numberOfKeys; i++)
 					keys[i].Add(splitKeys[i]);
 			}

@@ -118,7 +118,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Services.Service
 
             foreach (string key in combKeys)
             {
-                string[] splitKeylist = key.Split(new string[] { "|-|" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] splitKeylist = key.Split(new string[] { "|-|" }, StringSplitOptions.None);
                 for (int i = 0; i < numberOfKeys; i++)
                 {
                     keylist[i].Add(splitKeylist[i]);
