@@ -132,10 +132,10 @@ namespace BridgeBase
         public static string GetMD5Hash(string textToHash)
         {
             if (string.IsNullOrEmpty(textToHash)) { return string.Empty; }
-            MD5 md5Provider = new MD5CryptoServiceProvider();
-
             Byte[] textBytes = Encoding.Default.GetBytes(textToHash);
-            Byte[] hash = md5Provider.ComputeHash(textBytes);
+            Byte[] hash;
+            using (MD5 md5Provider = new MD5CryptoServiceProvider())
+                hash = md5Provider.ComputeHash(textBytes);
             
             return BitConverter.ToString(hash);
         }
