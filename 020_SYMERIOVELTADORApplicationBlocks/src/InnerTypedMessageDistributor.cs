@@ -102,7 +102,6 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Receiving.Typed {
 				}
 			} else {
 				var message = ReadObject(serializer, messageReader, context);
-				var messageType = message.GetType();
 				var callInfo = mMessageTypeToHandlerMapping.Values.First(a => a.Serializer == serializer);
 				callInfo.Method.Invoke(callInfo.Handler, new[] {message, context});
 			}
