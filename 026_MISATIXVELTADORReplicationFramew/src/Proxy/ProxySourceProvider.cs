@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.ServiceModel;
 using MISATIX.VELTADOR.ReplicationFramework.Data;
@@ -36,7 +39,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Services.Proxy
             var resp = mProxy.GetChanges(new GetChangesRequest { LastTick = LastTick, CurrentFilterData = FilterData });
             byte[] dataBlob = Zip.InflateBlob(resp.Data);
 
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new ChangesBinder() };
             using (MemoryStream ms = new MemoryStream(dataBlob))
             {
                 Changes ar = (Changes) bf.Deserialize(ms);
@@ -52,6 +55,33 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Services.Proxy
             task.Execute();
 
             return task.Argument;
+        }
+
+        /// <summary>
+        /// Reads only the types of a Changes graph from the service's answer.
+        /// </summary>
+        private sealed class ChangesBinder : SerializationBinder
+        {
+            private static readonly HashSet<Type> AllowedTypes = new HashSet<Type>
+            {
+                typeof(Changes), typeof(KeyListDictionary), typeof(KeyList), typeof(KeyValuePair<int, KeyList>),
+                typeof(string), EqualityComparer<int>.Default.GetType()
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
+                var elementType = type;
+                while (elementType != null && elementType.IsArray)
+                {
+                    elementType = elementType.GetElementType();
+                }
+                if (elementType == null || !AllowedTypes.Contains(elementType))
+                {
+                    throw new SerializationException(string.Format("Type not allowed: {0}", typeName));
+                }
+                return type;
+            }
         }
     }
 }
