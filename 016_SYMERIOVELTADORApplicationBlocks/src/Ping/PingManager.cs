@@ -241,10 +241,12 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
                 mq.Formatter = mFormatter;
                 if (pr.SendQueueIsTransactional)
                 {
-                    MessageQueueTransaction mqt = new MessageQueueTransaction();
-                    mqt.Begin();
-                    mq.Send(pr, mqt);
-                    mqt.Commit();
+                    using (MessageQueueTransaction mqt = new MessageQueueTransaction())
+                    {
+                        mqt.Begin();
+                        mq.Send(pr, mqt);
+                        mqt.Commit();
+                    }
                 }
                 else
                 {
@@ -263,6 +265,8 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
                 {
                     mEventLog.WriteEntry(ex.Message, EventLogEntryType.Error);
                 }
+
+                OnPingResult(mApplicationName, PingResult.Failed);
             }
         }
 
@@ -285,10 +289,12 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
                 mq.Formatter = mFormatter;
                 if (pr.ReceiveQueueIsTransactional)
                 {
-                    MessageQueueTransaction mqt = new MessageQueueTransaction();
-                    mqt.Begin();
-                    mq.Send(pr, mqt);
-                    mqt.Commit();
+                    using (MessageQueueTransaction mqt = new MessageQueueTransaction())
+                    {
+                        mqt.Begin();
+                        mq.Send(pr, mqt);
+                        mqt.Commit();
+                    }
                 }
                 else
                 {
@@ -468,8 +474,6 @@ namespace SYMERIO.VELTADOR.ApplicationBlocks.Messaging.Ping
                 {
                     mEventLog.WriteEntry(ex.Message, EventLogEntryType.Error);
                 }
-
-                throw new ReceiveException(ex);
             }
             finally
             {

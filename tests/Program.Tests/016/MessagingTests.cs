@@ -121,6 +121,34 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void PingManager_ReportsAFailedSend_AndKeepsAnsweringWhenAHandlerFails()
+        {
+            string queueA = NewQueue(), queueB = NewQueue();
+            PingManager b = PingManager.Instance;
+            b.PingReceivedEvent += pr => throw new ApplicationException("handler failed");
+            b.Initialize(queueB, true, "B", false);
+            PingManager.Instance = null;
+            var a = PingManager.Instance;
+            var results = new BlockingCollection<PingResult>();
+            a.PingResultEvent += (app, r) => results.Add(r);
+            a.Initialize(queueA, true, "A", false);
+            try
+            {
+                foreach (var target in new[] { @"nohost.invalid\private$\tests016", queueB, queueB })
+                {
+                    a.SendPingRequest(a.CreatePingRequest("B", target, true, "ping", 5));
+                    Assert.True(results.TryTake(out var result, TimeSpan.FromSeconds(20)));
+                    Assert.Equal(target == queueB ? PingResult.Succeeded : PingResult.Failed, result);
+                }
+            }
+            finally
+            {
+                a.Clear();
+                b.Clear();
+            }
+        }
+
         private class UntilHandled : TextReader
         {
             public override string ReadLine()
