@@ -160,7 +160,14 @@ namespace MISATIX.VELTADOR.ReplicationFramework
 					chunk[key] = chunkRow;
 				}
 				var intermediateSessionBatch = new IntermediateSessionBatch { Keys = chunk };
-				mIntermediateStorage.InsertBatch(mScopeId, mFilterDefinitionId, intermediateSessionBatch);
+				if (mIntermediateStorage == null)
+				{
+					mDestinationProvider.ApplyData(mTableInfo, mSourceProvider.GetData(mScopeId, chunk));
+				}
+				else
+				{
+					mIntermediateStorage.InsertBatch(mScopeId, mFilterDefinitionId, intermediateSessionBatch);
+				}
 				totalBatches++;
 			}
 			OnNumberOfBatches(new ReplicationNumberOfBatchesEventArgs { Batches = totalBatches });
@@ -257,7 +264,7 @@ namespace MISATIX.VELTADOR.ReplicationFramework
 			Exception result = null;
 			try
 			{
-				while (true)
+				while (mIntermediateStorage != null)
 				{
 					var batch = mIntermediateStorage.GetNextBatch(mScopeId, mFilterDefinitionId);
 					if (batch == null)

@@ -69,7 +69,7 @@ namespace Program.Tests
                     sqlite.Register(new SQLiteConnection(db));
                     mStorage = sqlite;
                 }
-                else
+                else if (storageKind == "sqlce")
                 {
                     var ce = new SqlCeIntermediateStorageProvider();
                     ce.Register(new SqlCeConnection(db));
@@ -95,6 +95,7 @@ namespace Program.Tests
         [Theory]
         [InlineData("sqlite")]
         [InlineData("sqlce")]
+        [InlineData("none")]
         public void NewChangedAndRemovedFilesAreReplicatedIncrementally(string storageKind)
         {
             Write("a.txt", "a");
