@@ -28,8 +28,8 @@ namespace InstallerPreconditionsChecker
 
         private static bool isCurrentPortInUse(int portNumber)
         {
-            var netStatResultsForPortsOnIpv4 = findProcessesThatUsePort(netstatCommand: "/c netstat -an -o -p tcp|findstr \":" + portNumber + "\"");
-            var netStatResultsForPortsOnIpv6 = findProcessesThatUsePort(netstatCommand: "/c netstat -an -o -p tcpv6|findstr \":" + portNumber + "\"");
+            var netStatResultsForPortsOnIpv4 = findProcessesThatUsePort(netstatCommand: "/c netstat -an -o -p tcp|findstr /R /C:\"^ *TCP *[^ ]*:" + portNumber + " \"");
+            var netStatResultsForPortsOnIpv6 = findProcessesThatUsePort(netstatCommand: "/c netstat -an -o -p tcpv6|findstr /R /C:\"^ *TCP *[^ ]*:" + portNumber + " \"");
 
             List<string> names = new List<string>();
 

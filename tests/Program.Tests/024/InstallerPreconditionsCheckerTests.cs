@@ -86,6 +86,8 @@ namespace Program.Tests
                 int port = ((IPEndPoint)busy.LocalEndpoint).Port;
                 Assert.Equal(1, ProgramRun.Mono("InstallerPreconditionsChecker.exe", "", Setup(dir, port, FreePort())).Code);
                 Assert.Contains("is using port " + port, File.ReadAllText(Path.Combine(dir, "log", "InstallationLog-PreconditionsChecker.log")));
+                // a port whose number only starts with the checked digits is another port
+                Assert.Equal(0, ProgramRun.Mono("InstallerPreconditionsChecker.exe", "", Setup(ProgramRun.TempDir(), port / 10, FreePort())).Code);
             }
             finally { busy.Stop(); }
         }
