@@ -126,19 +126,24 @@ namespace MISATIX.VELTADOR.ReplicationFramework.Providers
         public IntermediateSessionBatch GetNextBatch(int scopeId, int filterDefinitionId)
         {
 
-            SQLiteCommand cmd = new SQLiteCommand(
-                    String.Format("SELECT [Id], [Xml] FROM [{0}Batch] WHERE ScopeId={1} AND [FilterId] = {2} LIMIT 1", mSessionTableName, scopeId, filterDefinitionId), mConnection);
-
-            var reader = cmd.ExecuteReader();
-
-            if (reader.Read())
+            if (mConnection.State == ConnectionState.Closed)
             {
+                mConnection.Open();
+            }
 
-                IntermediateSessionBatch ibatch = ContractSerialize.XmlToContractObject<IntermediateSessionBatch>(reader.GetString(1));
+            using (SQLiteCommand cmd = new SQLiteCommand(
+                    String.Format("SELECT [Id], [Xml] FROM [{0}Batch] WHERE ScopeId={1} AND [FilterId] = {2} LIMIT 1", mSessionTableName, scopeId, filterDefinitionId), mConnection))
+            using (var reader = cmd.ExecuteReader())
+            {
+                if (reader.Read())
+                {
 
-                ibatch.Id = reader.GetInt32(0);
+                    IntermediateSessionBatch ibatch = ContractSerialize.XmlToContractObject<IntermediateSessionBatch>(reader.GetString(1));
 
-                return ibatch;
+                    ibatch.Id = reader.GetInt32(0);
+
+                    return ibatch;
+                }
             }
             return null;
 

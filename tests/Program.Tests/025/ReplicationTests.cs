@@ -124,6 +124,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheSQLiteStorageOpensItsConnectionForTheNextBatch()
+        {
+            Replicate(FileSource(), "none");
+            var storage = new SQLiteIntermediateStorageProvider();
+            storage.Register(new SQLiteConnection("Data Source=" + Path.Combine(Dir, "intermediate.db")));
+            Assert.Null(storage.GetNextBatch(1, 1));
+        }
+
+        [Fact]
         public void AnUnknownScopeIdFails()
         {
             Assert.Throws<InvalidOperationException>(() => Replicate(FileSource(), scopeId: 7));
