@@ -2,8 +2,8 @@
 // "cmd /c netstat -an -o -p tcp|findstr /R /C:"^ *TCP *[^ ]*:<port> "" (and tcpv6). It runs the pipeline of the two commands used:
 //   netstat -an -o -p tcp|tcpv6   the machine's TCP sockets, read from `ss -Htanp`, in netstat's Windows layout
 //                                 "  TCP    <local>    <foreign>    <STATE>    <PID>" (PID 0 when ss shows none);
-//   findstr <text>                the lines holding <text>, or with /R /C:<regex> the lines matching it (findstr's
-//                                 ^ * [^ ] mean the same in .NET) (exit 1 when none, as findstr).
+//   findstr /R /C:<regex>         the lines matching <regex> (findstr's ^ * [^ ] mean the same in .NET; exit 1 when
+//                                 none, as findstr).
 using System;
 using System.Diagnostics;
 using System.Linq;
@@ -25,10 +25,8 @@ static class Cmd
                     lines = Netstat(words.Last().ToLowerInvariant() == "tcpv6");
                     break;
                 case "findstr":
-                    string text = command.TrimStart().Substring(words[0].Length).TrimStart();
-                    bool regex = text.StartsWith("/R /C:");
-                    text = regex ? text.Substring(6).Trim('"') : text.Trim().Trim('"');
-                    lines = lines.Where(l => regex ? Regex.IsMatch(l, text) : l.Contains(text)).ToArray();
+                    string pattern = command.Substring(command.IndexOf("/C:") + 3).Trim('"');
+                    lines = lines.Where(l => Regex.IsMatch(l, pattern)).ToArray();
                     if (lines.Length == 0)
                         return 1;
                     break;
